@@ -175,6 +175,12 @@ namespace FenbeFen
             return Task.Run(() => populateGamesList(xmlFile));
         }
 
+        private string cleanUpPath(string xmlPath)
+        {
+            // Paths may be written with spaces or quotes around them; an empty value stays empty.
+            return xmlPath.Trim().Trim('"');
+        }
+
         private void readConfigFile()
         {
             try

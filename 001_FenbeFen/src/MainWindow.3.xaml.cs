@@ -203,6 +203,11 @@ namespace FenbeFen
             lastGameIndex = selectedGameIndex;
         }
 
+        private void playMenuSound()
+        {
+            engine.Play2D( cursorSource, false, false, false );
+        }
+
         /// <summary>
         /// Puts the monster back at the start of a climb: damage decal hidden, life bar full, and
         /// frame 0.
@@ -428,7 +433,7 @@ namespace FenbeFen
             buildingRects.Add(new Rect( 128 , 285, 124, 91));
             buildingRects.Add(new Rect( 128 , 380, 124, 91));
             
-            buildingRects.Add(new Rect( 128 , 0, 124, 91));
+            buildingRects.Add(new Rect( 256 , 0, 124, 91));
             buildingRects.Add(new Rect( 256 , 95, 124, 91));
             buildingRects.Add(new Rect( 256 , 190, 124, 91));
             buildingRects.Add(new Rect( 256 , 285, 124, 91));

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using BigBlue;
@@ -95,6 +96,112 @@ namespace FenbeFen
             }
 
             provisionRampageBurningAnimation();
+        }
+
+        /// <summary>
+        /// George climbs from below the screen to the top of the tower in 16 s, with the boxes
+        /// that move with him, each its own drop below his top; the fall takes them all from
+        /// wherever they are to below the screen in a second.
+        /// </summary>
+        private void provisionRampageClimbingAnimation()
+        {
+            Rectangle[] parts = { RampageMonsterRectangle, GeorgeDamageDecal, GeorgeCollisionBox, GeorgeBodyCollisionBox, George2CollisionBox };
+            double[] drops = { 0, 0, 40, 60, 100 };
+            for (int i = 0; i < parts.Length; i++)
+            {
+                double drop = Math.Ceiling(drops[i] * resolutionXMultiplier);
+                DoubleAnimation climb = new DoubleAnimation(height + drop, Math.Ceiling(40 * resolutionXMultiplier) + drop, new Duration(TimeSpan.FromSeconds(16)));
+                Storyboard.SetTarget(climb, parts[i]);
+                Storyboard.SetTargetProperty(climb, new PropertyPath("(Canvas.Top)"));
+                GeorgeClimbingStoryBoard.Children.Add(climb);
+
+                DoubleAnimation fall = new DoubleAnimation(height + drop, new Duration(TimeSpan.FromSeconds(1)));
+                fall.AccelerationRatio = 1;
+                Storyboard.SetTarget(fall, parts[i]);
+                Storyboard.SetTargetProperty(fall, new PropertyPath("(Canvas.Top)"));
+                GeorgeFallingStoryBoard.Children.Add(fall);
+            }
+            GeorgeClimbingStoryBoard.Completed += new EventHandler(georgeClimbing_Completed);
+            GeorgeFallingStoryBoard.Completed += new EventHandler(georgeFalling_Completed);
+        }
+
+        private void georgeClimbing_Completed(object sender, EventArgs e)
+        {
+            // On top he punches the top block through George3CollisionBox.
+            if (georgeState == rampageState.climbing)
+            {
+                climbingUp = false;
+            }
+        }
+
+        private void georgeFalling_Completed(object sender, EventArgs e)
+        {
+            georgeState = rampageState.dead;
+            engine.Play2D(georgeCrashSource, false, false, false);
+            shakeScreen();
+            // startShutdown holds the shutdown while George falls.
+            if (shutdownSequenceActivated)
+            {
+                shutdownStoryboard.Resume();
+            }
+        }
+
+        /// <summary>
+        /// The flame over George flickers between its two frames (flame.png at flamingRects) and
+        /// licks upwards for 1.5 s; then he falls.
+        /// </summary>
+        private void provisionRampageBurningAnimation()
+        {
+            BitmapImage flameSheet = ImageLoading.loadImage("flame.png", this.integerMultiplier);
+            ImageBrush[] flames = {
+                ImageLoading.loadAnimationFrame(flameSheet, flamingRects[0], BrushMappingMode.Absolute, TileMode.None, AlignmentX.Left, AlignmentY.Top, this.integerMultiplier),
+                ImageLoading.loadAnimationFrame(flameSheet, flamingRects[1], BrushMappingMode.Absolute, TileMode.None, AlignmentX.Left, AlignmentY.Top, this.integerMultiplier) };
+            ObjectAnimationUsingKeyFrames flicker = new ObjectAnimationUsingKeyFrames();
+            for (int i = 0; i < 12; i++)
+            {
+                flicker.KeyFrames.Add(new DiscreteObjectKeyFrame(flames[i % 2], KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(125 * i))));
+            }
+            Storyboard.SetTarget(flicker, RampageMonsterFlameRectangle);
+            Storyboard.SetTargetProperty(flicker, new PropertyPath(Shape.FillProperty));
+
+            MatrixTransform flameTransform = new MatrixTransform();
+            RampageMonsterFlameRectangle.RenderTransform = flameTransform;
+            RegisterName("FlameMatrixTransform", flameTransform);
+            MatrixAnimationUsingPath lick = new MatrixAnimationUsingPath();
+            lick.PathGeometry = PathGeometry.CreateFromGeometry(new LineGeometry(new Point(0, 0), new Point(0, -20 * resolutionXMultiplier)));
+            lick.Duration = TimeSpan.FromSeconds(0.25);
+            lick.RepeatBehavior = RepeatBehavior.Forever;
+            Storyboard.SetTargetName(lick, "FlameMatrixTransform");
+            Storyboard.SetTargetProperty(lick, new PropertyPath(MatrixTransform.MatrixProperty));
+
+            // Begun with this window (destroyGeorge), as pauseFrontend and resumeFrontend expect.
+            flamingStoryboard = new Storyboard();
+            flamingStoryboard.Duration = TimeSpan.FromSeconds(1.5);
+            flamingStoryboard.Children.Add(flicker);
+            flamingStoryboard.Children.Add(lick);
+            flamingStoryboard.Completed += new EventHandler(flaming_Completed);
+        }
+
+        private void flaming_Completed(object sender, EventArgs e)
+        {
+            RampageMonsterFlameRectangle.Visibility = Visibility.Hidden;
+            georgeState = rampageState.falling;
+            GeorgeFallingStoryBoard.Begin();
+        }
+
+        /// <summary>
+        /// The ship patrols back and forth left of the buildings, reaching George's side at the
+        /// far end; it flies from the start.
+        /// </summary>
+        private void provisionRtypeFlyingAnimation()
+        {
+            DoubleAnimation fly = new DoubleAnimation(Math.Ceiling(20 * resolutionXMultiplier), width - (totalBuildingsWidth + 320) * resolutionXMultiplier, new Duration(TimeSpan.FromSeconds(6)));
+            fly.AutoReverse = true;
+            fly.RepeatBehavior = RepeatBehavior.Forever;
+            Storyboard.SetTarget(fly, Rtype);
+            Storyboard.SetTargetProperty(fly, new PropertyPath("(Canvas.Left)"));
+            RtypeFlyingStoryboard.Children.Add(fly);
+            RtypeFlyingStoryboard.Begin();
         }
 
         /// <summary>
@@ -245,6 +352,21 @@ namespace FenbeFen
             this.ScreenBackgroundRectangle.Fill = this.buildingSnapshotFrameImages[this.timeCode][this.portraitModeIndex];
             this.BuildingRoofRectangle.Fill = this.buildingRoofImages[this.timeCode][this.portraitModeIndex];
             this.colorBuildingObjects();
+        }
+
+        /// <summary>
+        /// Blocks and debris show the frame their tag names; a decal's tag is one ahead of the frame
+        /// it shows (animateBuildingChunkDecal), and 2 or 6 and up show none.
+        /// </summary>
+        private void colorBuildingObjects()
+        {
+            for (int i = 0; i < buildingBlocks.Count; i++)
+            {
+                buildingBlocks[i].Fill = buildingBlockAnimationFrames[timeCode][(int)buildingBlocks[i].GetValue(TagProperty)];
+                buildingDebris[i].Fill = buildingDebrisAnimationFrames[timeCode][(int)buildingDebris[i].GetValue(TagProperty)];
+                int decal = (int)buildingBlockDecals[i].GetValue(TagProperty);
+                buildingBlockDecals[i].Fill = decal >= 3 && decal <= 5 ? buildingBlockAnimationFrames[timeCode][decal - 1] : null;
+            }
         }
 
         /// <summary>
@@ -584,6 +706,92 @@ namespace FenbeFen
         }
 
         /// <summary>
+        /// Adds to storyboard one animation taking brush's Color to color. The brushes are not in
+        /// the element tree and not frozen, so they are targeted directly and the storyboards are
+        /// begun with Begin().
+        /// </summary>
+        private void provisionSkyColorAnimation(Storyboard storyboard, SolidColorBrush brush, Color color)
+        {
+            ColorAnimation colorAnimation = new ColorAnimation();
+            colorAnimation.To = color;
+            colorAnimation.Duration = new Duration(TimeSpan.FromSeconds(10));
+            Storyboard.SetTarget(colorAnimation, brush);
+            Storyboard.SetTargetProperty(colorAnimation, new PropertyPath(SolidColorBrush.ColorProperty));
+            storyboard.Children.Add(colorAnimation);
+        }
+
+        /// <summary>
+        /// Sky bands 1 to 5 take the morning colours 1 to 5, and stippled layer k takes
+        /// stippledLayerColors[0][k].
+        /// </summary>
+        private void ProvisionMorningAnimation(SolidColorBrush stippled1, SolidColorBrush stippled2, SolidColorBrush stippled3, SolidColorBrush stippled4)
+        {
+            this.provisionSkyColorAnimation(this.SkyGradientMorningStoryBoard1, this.SkyBackground1Brush, this.morningSkyColor1);
+            this.provisionSkyColorAnimation(this.SkyGradientMorningStoryBoard2, this.SkyBackground2Brush, this.morningSkyColor2);
+            this.provisionSkyColorAnimation(this.SkyGradientMorningStoryBoard3, this.SkyBackground3Brush, this.morningSkyColor3);
+            this.provisionSkyColorAnimation(this.SkyGradientMorningStoryBoard4, this.SkyBackground4Brush, this.morningSkyColor4);
+            this.provisionSkyColorAnimation(this.SkyGradientMorningStoryBoard5, this.SkyBackground5Brush, this.morningSkyColor5);
+
+            this.provisionSkyColorAnimation(this.Stippled1MorningStoryBoard, stippled1, this.stippledLayerColors[0][0]);
+            this.provisionSkyColorAnimation(this.Stippled2MorningStoryBoard, stippled2, this.stippledLayerColors[0][1]);
+            this.provisionSkyColorAnimation(this.Stippled3MorningStoryBoard, stippled3, this.stippledLayerColors[0][2]);
+            this.provisionSkyColorAnimation(this.Stippled4MorningStoryBoard, stippled4, this.stippledLayerColors[0][3]);
+        }
+
+        private void ProvisionSunsetAnimation(SolidColorBrush stippled1, SolidColorBrush stippled2, SolidColorBrush stippled3, SolidColorBrush stippled4)
+        {
+            this.provisionSkyColorAnimation(this.SkyGradientSunsetStoryBoard1, this.SkyBackground1Brush, this.sunsetSkyColor1);
+            this.provisionSkyColorAnimation(this.SkyGradientSunsetStoryBoard2, this.SkyBackground2Brush, this.sunsetSkyColor2);
+            this.provisionSkyColorAnimation(this.SkyGradientSunsetStoryBoard3, this.SkyBackground3Brush, this.sunsetSkyColor3);
+            this.provisionSkyColorAnimation(this.SkyGradientSunsetStoryBoard4, this.SkyBackground4Brush, this.sunsetSkyColor4);
+            this.provisionSkyColorAnimation(this.SkyGradientSunsetStoryBoard5, this.SkyBackground5Brush, this.sunsetSkyColor5);
+
+            this.provisionSkyColorAnimation(this.Stippled1SunsetStoryBoard, stippled1, this.stippledLayerColors[1][0]);
+            this.provisionSkyColorAnimation(this.Stippled2SunsetStoryBoard, stippled2, this.stippledLayerColors[1][1]);
+            this.provisionSkyColorAnimation(this.Stippled3SunsetStoryBoard, stippled3, this.stippledLayerColors[1][2]);
+            this.provisionSkyColorAnimation(this.Stippled4SunsetStoryBoard, stippled4, this.stippledLayerColors[1][3]);
+        }
+
+        private void ProvisionNightAnimation(SolidColorBrush stippled1, SolidColorBrush stippled2, SolidColorBrush stippled3, SolidColorBrush stippled4)
+        {
+            this.provisionSkyColorAnimation(this.SkyGradientNightStoryBoard1, this.SkyBackground1Brush, this.nightSkyColor1);
+            this.provisionSkyColorAnimation(this.SkyGradientNightStoryBoard2, this.SkyBackground2Brush, this.nightSkyColor2);
+            this.provisionSkyColorAnimation(this.SkyGradientNightStoryBoard3, this.SkyBackground3Brush, this.nightSkyColor3);
+            this.provisionSkyColorAnimation(this.SkyGradientNightStoryBoard4, this.SkyBackground4Brush, this.nightSkyColor4);
+            this.provisionSkyColorAnimation(this.SkyGradientNightStoryBoard5, this.SkyBackground5Brush, this.nightSkyColor5);
+
+            this.provisionSkyColorAnimation(this.Stippled1NightStoryBoard, stippled1, this.stippledLayerColors[2][0]);
+            this.provisionSkyColorAnimation(this.Stippled2NightStoryBoard, stippled2, this.stippledLayerColors[2][1]);
+            this.provisionSkyColorAnimation(this.Stippled3NightStoryBoard, stippled3, this.stippledLayerColors[2][2]);
+            this.provisionSkyColorAnimation(this.Stippled4NightStoryBoard, stippled4, this.stippledLayerColors[2][3]);
+        }
+
+        /// <summary>
+        /// Each cloud drifts right to left from just past the right edge until it has left the
+        /// window, then starts again. Cloud widths come from setSkyDimensions, so this runs after
+        /// it and before RenderTimeBasedOnCalculation begins the storyboards.
+        /// </summary>
+        private void provisionClouds()
+        {
+            this.provisionCloudAnimation(this.Cloud1StoryBoard, this.Cloud1Rectangle, 120);
+            this.provisionCloudAnimation(this.Cloud2StoryBoard, this.Cloud2Rectangle, 80);
+            this.provisionCloudAnimation(this.Cloud3StoryBoard, this.Cloud3Rectangle, 150);
+            this.provisionCloudAnimation(this.Cloud4StoryBoard, this.Cloud4Rectangle, 150);
+        }
+
+        private void provisionCloudAnimation(Storyboard storyboard, Rectangle cloud, double seconds)
+        {
+            DoubleAnimation drift = new DoubleAnimation();
+            drift.From = this.width;
+            drift.To = -cloud.Width;
+            drift.Duration = new Duration(TimeSpan.FromSeconds(seconds));
+            drift.RepeatBehavior = RepeatBehavior.Forever;
+            Storyboard.SetTarget(drift, cloud);
+            Storyboard.SetTargetProperty(drift, new PropertyPath("(Canvas.Left)"));
+            storyboard.Children.Add(drift);
+        }
+
+        /// <summary>
         /// totalMenuItems holds the last index, not the count: 2 without Exit, 3 with it. Positions
         /// shift with Exit; SHUTDOWN is index 1 without it and 2 with it.
         /// </summary>
@@ -792,6 +1000,229 @@ namespace FenbeFen
         private void pathAnimationStoryboard_Completed(object sender, EventArgs e)
         {
             this.HaggarRectangle.Fill = this.haggarAnimationFrames[0];
+        }
+
+        /// <summary>
+        /// Every frame of the shutdown state. Only while Haggar is in danger: his frame changes
+        /// every sixth call, the flame flickers every third, and the fuse burns on. animateFuse
+        /// comes last, so the frame it sets when the fuse ends is the one that stays.
+        /// </summary>
+        private void manageShutdownSequence()
+        {
+            if (this.haggarInDanger)
+            {
+                this.haggerSpeed = this.haggerSpeed + 1;
+                if (this.haggerSpeed % 3 == 0)
+                {
+                    this.igniteFrameToDisplay = (this.igniteFrameToDisplay + 1) % this.igniteRects.Count;
+                    this.IgniteImage.Viewbox = this.igniteRects[this.igniteFrameToDisplay];
+                }
+                if (this.haggerSpeed >= 6)
+                {
+                    this.haggerSpeed = 0;
+                    this.haggarFrameToDisplay = (this.haggarFrameToDisplay + 1) % this.haggarAnimationFrames.Count;
+                    this.HaggarRectangle.Fill = this.haggarAnimationFrames[this.haggarFrameToDisplay];
+                }
+                this.animateFuse();
+            }
+        }
+
+        /// <summary>
+        /// The bomb sits at the end of the fuse: on the step that takes the flame to the last
+        /// point the fuse has burnt out and the bomb explodes. The knife can no longer save Haggar,
+        /// and animateFuse begins the static on this same step.
+        /// </summary>
+        private void calculateFuseCollision()
+        {
+            if (this.fuseFrameToDisplay == this.fusePoints.Count - 1)
+            {
+                this.canThrowKnife = false;
+                if (this.fuseSoundInstance != null)
+                {
+                    this.fuseSoundInstance.Stop();
+                }
+                this.engine.Play2D(this.explosionSource, false, false, false);
+                this.IgniteRectangle.Opacity = 0;
+            }
+        }
+
+        /// <summary>
+        /// The knife has landed and cuts the fuse, unless the bomb went off while it fell. The
+        /// sequence ends, the frontend comes back under static and the secondary displays stop
+        /// shaking.
+        /// </summary>
+        private void knifeAnimation_Completed(object sender, EventArgs e)
+        {
+            if (!this.haggarInDanger)
+            {
+                return;
+            }
+            this.engine.Play2D(this.knifeSoundSource, false, false, false);
+            this.shutdownSequenceActivated = false;
+            this.haggarInDanger = false;
+            if (this.fuseSoundInstance != null)
+            {
+                this.fuseSoundInstance.Stop();
+                this.fuseSoundInstance = null;
+            }
+            // The flame goes out and waits at the start of the fuse for the next sequence.
+            this.IgniteRectangle.Opacity = 0;
+            Canvas.SetLeft(this.IgniteRectangle, this.fusePoints[0].X);
+            Canvas.SetTop(this.IgniteRectangle, this.fusePoints[0].Y);
+
+            this.regularlyScheduledProgrammingStoryboard.Begin();
+            if (!this.rtypeDestroyed)
+            {
+                this.RtypeFlyingStoryboard.Begin();
+            }
+
+            if (this.marqueeDisplay)
+            {
+                this.marqueeWindow.stopSecondaryDisplayAnimation();
+            }
+            if (this.flyerDisplay)
+            {
+                this.flyerWindow.stopSecondaryDisplayAnimation();
+            }
+            if (this.instructionDisplay)
+            {
+                this.instructionWindow.stopSecondaryDisplayAnimation();
+            }
+        }
+
+        /// <summary>
+        /// Builds the static bursts of the shutdown sequence. shutdownStoryboard brings Haggar's
+        /// scene up halfway through its static, regularlyScheduledProgrammingStoryboard takes it
+        /// away again, and staticAfterExplosionStoryboard leaves the static on for good. Needs
+        /// staticBrushes (provisionStatic) and the fuse (provisionHaggar).
+        /// </summary>
+        private void provisionShutdownSequence()
+        {
+            this.provisionStaticAnimation(this.shutdownStoryboard, 1.2, Visibility.Hidden);
+            this.provisionHaggarSceneAnimation(this.shutdownStoryboard, Visibility.Hidden, Visibility.Visible, 0.6);
+            this.shutdownStoryboard.Completed += new EventHandler(this.shutdownStoryboard_Completed);
+
+            this.provisionStaticAnimation(this.regularlyScheduledProgrammingStoryboard, 1.2, Visibility.Hidden);
+            this.provisionHaggarSceneAnimation(this.regularlyScheduledProgrammingStoryboard, Visibility.Visible, Visibility.Hidden, 0.6);
+            this.regularlyScheduledProgrammingStoryboard.Completed += new EventHandler(this.regularlyScheduledProgrammingStoryboard_Completed);
+
+            this.provisionStaticAnimation(this.staticAfterExplosionStoryboard, 2.0, Visibility.Visible);
+            this.staticAfterExplosionStoryboard.Completed += new EventHandler(this.staticAfterExplosionStoryboard_Completed);
+
+            // The flame waits at the start of the fuse.
+            Canvas.SetLeft(this.IgniteRectangle, this.fusePoints[0].X);
+            Canvas.SetTop(this.IgniteRectangle, this.fusePoints[0].Y);
+        }
+
+        /// <summary>
+        /// StaticRectangle shows from the start, its two patterns swapping every 50 ms, and takes
+        /// endVisibility when the storyboard ends.
+        /// </summary>
+        private void provisionStaticAnimation(Storyboard storyboard, double seconds, Visibility endVisibility)
+        {
+            TimeSpan end = TimeSpan.FromSeconds(seconds);
+
+            ObjectAnimationUsingKeyFrames staticVisibility = new ObjectAnimationUsingKeyFrames();
+            staticVisibility.Duration = new Duration(end);
+            staticVisibility.KeyFrames.Add(new DiscreteObjectKeyFrame(Visibility.Visible, KeyTime.FromTimeSpan(TimeSpan.Zero)));
+            staticVisibility.KeyFrames.Add(new DiscreteObjectKeyFrame(endVisibility, KeyTime.FromTimeSpan(end)));
+            Storyboard.SetTarget(staticVisibility, this.StaticRectangle);
+            Storyboard.SetTargetProperty(staticVisibility, new PropertyPath(UIElement.VisibilityProperty));
+            storyboard.Children.Add(staticVisibility);
+
+            ObjectAnimationUsingKeyFrames staticFrames = new ObjectAnimationUsingKeyFrames();
+            staticFrames.Duration = new Duration(end);
+            for (int i = 0; i * 50 < seconds * 1000; i++)
+            {
+                staticFrames.KeyFrames.Add(new DiscreteObjectKeyFrame(this.staticBrushes[i % 2], KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(i * 50))));
+            }
+            Storyboard.SetTarget(staticFrames, this.StaticRectangle);
+            Storyboard.SetTargetProperty(staticFrames, new PropertyPath(Shape.FillProperty));
+            storyboard.Children.Add(staticFrames);
+        }
+
+        /// <summary>
+        /// HaggarCanvas has the first visibility until switchSeconds, under the static, and the
+        /// second after it.
+        /// </summary>
+        private void provisionHaggarSceneAnimation(Storyboard storyboard, Visibility first, Visibility second, double switchSeconds)
+        {
+            ObjectAnimationUsingKeyFrames haggarScene = new ObjectAnimationUsingKeyFrames();
+            haggarScene.KeyFrames.Add(new DiscreteObjectKeyFrame(first, KeyTime.FromTimeSpan(TimeSpan.Zero)));
+            haggarScene.KeyFrames.Add(new DiscreteObjectKeyFrame(second, KeyTime.FromTimeSpan(TimeSpan.FromSeconds(switchSeconds))));
+            Storyboard.SetTarget(haggarScene, this.HaggarCanvas);
+            Storyboard.SetTargetProperty(haggarScene, new PropertyPath(UIElement.VisibilityProperty));
+            storyboard.Children.Add(haggarScene);
+        }
+
+        /// <summary>
+        /// Haggar's scene is up: the fuse is lit and the knife can be thrown.
+        /// </summary>
+        private void shutdownStoryboard_Completed(object sender, EventArgs e)
+        {
+            this.haggarInDanger = true;
+            this.canThrowKnife = true;
+            this.fuseTimer.Restart();
+        }
+
+        /// <summary>
+        /// The frontend is back: the list shows again and the video carries on.
+        /// </summary>
+        private void regularlyScheduledProgrammingStoryboard_Completed(object sender, EventArgs e)
+        {
+            this.GameList.Visibility = Visibility.Visible;
+            this.resumeVideo();
+        }
+
+        /// <summary>
+        /// The static after the explosion has run: Windows powers the machine off, or restarts it
+        /// when RESTART was chosen.
+        /// </summary>
+        private void staticAfterExplosionStoryboard_Completed(object sender, EventArgs e)
+        {
+            this.shutdown = true;
+            if (this.restartAfterShutdown)
+            {
+                System.Diagnostics.Process.Start("shutdown.exe", "/r /t 0");
+            }
+            else
+            {
+                System.Diagnostics.Process.Start("shutdown.exe", "/s /t 0");
+            }
+        }
+
+        /// <summary>
+        /// The screensaver dims the whole view, and waking brings it back to full brightness.
+        /// </summary>
+        private void provisionScreenSaver()
+        {
+            UIElement view = (UIElement)this.Content;
+
+            DoubleAnimation dim = new DoubleAnimation();
+            dim.To = 0.3;
+            dim.Duration = new Duration(TimeSpan.FromSeconds(2));
+            Storyboard.SetTarget(dim, view);
+            Storyboard.SetTargetProperty(dim, new PropertyPath(UIElement.OpacityProperty));
+            this.ScreensaverStartStoryboard.Children.Add(dim);
+
+            DoubleAnimation wake = new DoubleAnimation();
+            wake.To = 1.0;
+            wake.Duration = new Duration(TimeSpan.FromSeconds(0.5));
+            Storyboard.SetTarget(wake, view);
+            Storyboard.SetTargetProperty(wake, new PropertyPath(UIElement.OpacityProperty));
+            this.ScreensaverEndStoryboard.Children.Add(wake);
+            this.ScreensaverEndStoryboard.Completed += new EventHandler(this.ScreensaverEndStoryboard_Completed);
+        }
+
+        /// <summary>
+        /// After the snapshot flicker, the selected entry's art is shown again.
+        /// </summary>
+        private void ScreensaverEndStoryboard_Completed(object sender, EventArgs e)
+        {
+            if (this.snapshotFlicker)
+            {
+                this.renderGameList(false);
+            }
         }
 
 

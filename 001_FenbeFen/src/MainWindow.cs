@@ -55,6 +55,44 @@ namespace FenbeFen
 
 
         }
+        void manageMainMenu()
+        {
+            // One step per press, wrapping over 0 to totalMenuItems (the last index).
+            if (actionStarted("RAMPAGE_NEXT_ITEM") || actionStarted("RTYPE_NEXT_ITEM"))
+            {
+                selectedMenuIndex = selectedMenuIndex < totalMenuItems ? selectedMenuIndex + 1 : 0;
+                renderMainMenu();
+                playMenuSound();
+            }
+            else if (actionStarted("RAMPAGE_PREVIOUS_ITEM") || actionStarted("RTYPE_PREVIOUS_ITEM"))
+            {
+                selectedMenuIndex = selectedMenuIndex > 0 ? selectedMenuIndex - 1 : totalMenuItems;
+                renderMainMenu();
+                playMenuSound();
+            }
+            else if (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT"))
+            {
+                // Items are told apart by their text, since EXIT shifts the positions of the others.
+                switch (((TextBlock)MainMenu.Children[selectedMenuIndex]).Text)
+                {
+                    case "RETURN":
+                        toggleMenu();
+                        break;
+                    case "EXIT":
+                        // The secondary windows would keep the program alive after Close alone.
+                        System.Windows.Application.Current.Shutdown();
+                        break;
+                    case "SHUTDOWN":
+                        restartAfterShutdown = false;
+                        startShutdown();
+                        break;
+                    case "RESTART":
+                        restartAfterShutdown = true;
+                        startShutdown();
+                        break;
+                }
+            }
+        }
         void startShutdown()
         {
             // Inputs are released first so that no held button reaches a game while the shutdown
@@ -113,6 +151,74 @@ namespace FenbeFen
                 shutdownStoryboard.Pause();
             }
 
+        }
+        void rtypeDropWarp()
+        {
+            // The ship leaves the scene: it speeds off past the right edge from where it is drawn
+            // and stays there until knifeAnimation_Completed starts it flying again.
+            engine.Play2D(warpSource, false, false, false);
+            double shipLeft = Canvas.GetLeft(Rtype);
+            RtypeFlyingStoryboard.Stop();
+
+            DoubleAnimation warpAnimation = new DoubleAnimation();
+            warpAnimation.From = shipLeft;
+            warpAnimation.To = width;
+            warpAnimation.AccelerationRatio = 1;
+            warpAnimation.Duration = new Duration(TimeSpan.FromSeconds(0.5));
+            Storyboard.SetTarget(warpAnimation, Rtype);
+            Storyboard.SetTargetProperty(warpAnimation, new PropertyPath("(Canvas.Left)"));
+
+            Storyboard pathAnimationStoryboard = new Storyboard();
+            pathAnimationStoryboard.Children.Add(warpAnimation);
+            pathAnimationStoryboard.Completed += new EventHandler(pathAnimationStoryboard_Completed);
+            pathAnimationStoryboard.Begin();
+        }
+        void manageScreenSaver()
+        {
+            // With snapshotflicker on, the snapshot shown steps through the games list about once a
+            // second; ScreensaverEndStoryboard's Completed handler puts the selected one back.
+            if (snapshotFlicker && totalGames > -1 && snapShotFlickerTimer.ElapsedMilliseconds > 1000)
+            {
+                snapShotFlickerTimer.Restart();
+                snapShotFlickerIndex = snapShotFlickerIndex < totalGames ? snapShotFlickerIndex + 1 : 0;
+                if (snapShots[snapShotFlickerIndex] == null)
+                {
+                    SnapShotRectangle.Fill = versusThumbnailImage;
+                }
+                else
+                {
+                    SnapShotRectangle.Fill = snapShots[snapShotFlickerIndex];
+                }
+            }
+        }
+        void provisionSecondaryWindows()
+        {
+            // A display whose configured name matches no screen stays off. The flags and widths
+            // must be set before the lists load, which read them for the art.
+            foreach (Screen screen in Screen.AllScreens)
+            {
+                if (screen.DeviceName == marqueeDisplayName)
+                {
+                    marqueeWindow = new SecondaryWindow(screen);
+                    marqueeWindowWidth = screen.Bounds.Width;
+                    marqueeDisplay = true;
+                    marqueeWindow.Show();
+                }
+                if (screen.DeviceName == flyerDisplayName)
+                {
+                    flyerWindow = new SecondaryWindow(screen);
+                    flyerWindowWidth = screen.Bounds.Width;
+                    flyerDisplay = true;
+                    flyerWindow.Show();
+                }
+                if (screen.DeviceName == instructionDisplayName)
+                {
+                    instructionWindow = new SecondaryWindow(screen);
+                    instructionWindowWidth = screen.Bounds.Width;
+                    instructionDisplay = true;
+                    instructionWindow.Show();
+                }
+            }
         }
         void manageVideo()
         {
@@ -191,6 +297,90 @@ namespace FenbeFen
 
             }
         }
+        void provisionVideo()
+        {
+            // Video starts hidden (the view's Opacity 0); both fades run from the current opacity.
+            DoubleAnimation fadeIn = new DoubleAnimation(1, TimeSpan.FromMilliseconds(videoFadeInDuration));
+            Storyboard.SetTarget(fadeIn, Video);
+            Storyboard.SetTargetProperty(fadeIn, new PropertyPath(UIElement.OpacityProperty));
+            videoFadeInStoryboard.Children.Add(fadeIn);
+            videoFadeInStoryboard.Completed += new EventHandler(videoFadeInStoryboard_Completed);
+
+            DoubleAnimation fadeOut = new DoubleAnimation(0, TimeSpan.FromMilliseconds(videoFadeOutDuration));
+            Storyboard.SetTarget(fadeOut, Video);
+            Storyboard.SetTargetProperty(fadeOut, new PropertyPath(UIElement.OpacityProperty));
+            videoFadeOutStoryboard.Children.Add(fadeOut);
+            videoFadeOutStoryboard.Completed += new EventHandler(videoFadeOutStoryboard_Completed);
+
+            VideoElement.MediaOpened += new RoutedEventHandler(VideoElement_MediaOpened);
+            VideoElement.MediaEnded += new RoutedEventHandler(VideoElement_MediaEnded);
+
+            // The first video of the start list waits for videoFadeInDuration like any other.
+            videoFadeInStopwatch.Start();
+        }
+        void videoFadeInStoryboard_Completed(object sender, EventArgs e)
+        {
+            videoMaterializing = false;
+        }
+        void videoFadeOutStoryboard_Completed(object sender, EventArgs e)
+        {
+            videoFading = false;
+        }
+        void VideoElement_MediaOpened(object sender, RoutedEventArgs e)
+        {
+            // A source that opens after stopVideo and resetVideo belongs to an old selection.
+            if (!isVideoPlaying)
+                return;
+
+            if (VideoElement.NaturalDuration.HasTimeSpan)
+            {
+                videoLength = VideoElement.NaturalDuration.TimeSpan.TotalMilliseconds;
+            }
+            // While the frontend is paused, resumeVideo starts the fade-in instead.
+            if (!pausedBySystem)
+            {
+                playMediaElement();
+            }
+        }
+        void VideoElement_MediaEnded(object sender, RoutedEventArgs e)
+        {
+            // The video has faded out by now; manageVideo plays it again from the start after
+            // the fade-in delay.
+            VideoElement.Stop();
+            isVideoPlaying = false;
+            videoFadeInStopwatch.Restart();
+        }
+        void playMediaElement()
+        {
+            isVideoPlaying = true;
+            videoFading = false;
+            videoMaterializing = true;
+            videoFadeInStoryboard.Begin();
+            videoFadeOutStopwatch.Restart();
+        }
+        void stopVideo()
+        {
+            videoFadeInStoryboard.Stop();
+            videoFadeOutStoryboard.Stop();
+            videoMaterializing = false;
+            videoFading = false;
+            VideoElement.Stop();
+        }
+        void resetVideo()
+        {
+            // Source is cleared so that manageVideo assigns the new selection's video, even when
+            // it is the same file.
+            VideoElement.Source = null;
+            videoLength = 0;
+            isVideoPlaying = false;
+            videoFadeOutStopwatch.Reset();
+            videoFadeInStopwatch.Restart();
+        }
+        void AdjustVideoVolume()
+        {
+            // The volume follows the fades: minimumVolume while hidden, wmpVolume when fully shown.
+            VideoElement.Volume = minimumVolume + (wmpVolume - minimumVolume) * Video.Opacity;
+        }
         void manageGameList()
         {
             if (frontendInputs["RAMPAGE_NEXT_PAGE"].wasPressed || frontendInputs["RTYPE_NEXT_PAGE"].wasPressed)
@@ -216,6 +406,135 @@ namespace FenbeFen
             {
                 changeListItem(-1);
 
+            }
+        }
+        void manageListSelection()
+        {
+            scaleSelectedTitle();
+
+            if (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT"))
+            {
+                if (categorySelection)
+                {
+                    selectCategory();
+                }
+                else
+                {
+                    launchGame();
+                }
+            }
+            else if (actionStarted("RAMPAGE_BACK") || actionStarted("RTYPE_BACK"))
+            {
+                if (renderCategories && !categorySelection)
+                {
+                    showCategories();
+                }
+            }
+        }
+        void scaleSelectedTitle()
+        {
+            // The selected title grows from its size toward textScaleMultiplier times it over
+            // the first second it is selected; gameListTimer restarts with each render.
+            double progress = Math.Min(gameListTimer.ElapsedMilliseconds / 1000.0, 1);
+            TextBlock selectedTitle = (TextBlock)GameList.Children[menuHalfWayPoint];
+            selectedTitle.FontSize = selectedGameFontSize * (1 + (textScaleMultiplier - 1) * progress);
+        }
+        void showCategories()
+        {
+            engine.Play2D(backSoundSource, false, false, false);
+            categorySelection = true;
+            totalList = totalCategories;
+            selectedGameIndex = currentCategoryIndex;
+            // The index may be unchanged while the list is another, so the video is reset here
+            // rather than through renderGameListCheck.
+            stopVideo();
+            resetVideo();
+            renderGameList(false);
+        }
+        async void selectCategory()
+        {
+            engine.Play2D(selectCategorySoundSource, false, false, false);
+            currentCategoryIndex = selectedGameIndex;
+            categorySelection = false;
+            stopVideo();
+            resetVideo();
+            // The index is set before the load: populateGamesList clears awaitingAsync on its own
+            // thread, and a frame may run before this method resumes.
+            selectedGameIndex = 0;
+            awaitingAsync = true;
+            await asyncPopulateGamesList(path + "\\" + categoryLists[currentCategoryIndex]);
+            renderGameList(false);
+        }
+        async void launchGame()
+        {
+            int game = selectedGameIndex;
+            engine.Play2D(selectGameSoundSource, false, false, false);
+            itsGoTime = true;
+            pauseFrontend();
+            releaseAllInputs();
+
+            // The processes are waited for off the UI thread, so the window keeps drawing and
+            // manageRunningGame can kill the game.
+            await System.Threading.Tasks.Task.Run(() =>
+            {
+                runProcess(preBinaries[game], preArgs[game], preDirectories[game], false);
+                runProcess(binaries[game], args[game], directories[game], true);
+                runProcess(postBinaries[game], postArgs[game], postDirectories[game], false);
+            });
+
+            resumeFrontend();
+            itsGoTime = false;
+            launchInputDelayTimer.Restart();
+            // The screensaver's idle time counts from the game's end.
+            if (screenSaverTimeInMinutes >= 1)
+            {
+                screenSaverTimer.Restart();
+            }
+        }
+        void runProcess(string binary, string arguments, string directory, bool isGame)
+        {
+            if (binary == string.Empty)
+                return;
+
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
+            startInfo.FileName = System.IO.Path.Combine(directory, binary);
+            startInfo.Arguments = arguments;
+            startInfo.WorkingDirectory = directory;
+            startInfo.UseShellExecute = false;
+            try
+            {
+                using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo))
+                {
+                    if (isGame)
+                    {
+                        gameProcess = process;
+                    }
+                    process.WaitForExit();
+                    gameProcess = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                // A program that can't be started is skipped, so the frontend still resumes.
+                gameProcess = null;
+            }
+        }
+        void manageRunningGame()
+        {
+            if ((actionStarted("RAMPAGE_MENU") || actionStarted("RTYPE_MENU")) && killChoice[selectedGameIndex])
+            {
+                System.Diagnostics.Process process = gameProcess;
+                if (process != null)
+                {
+                    try
+                    {
+                        process.Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        // The game ended on its own meanwhile.
+                    }
+                }
             }
         }
 
@@ -726,6 +1045,598 @@ namespace FenbeFen
                     }
                 }
             }
+        }
+        void playGeorgePunchSound()
+        {
+            engine.Play2D(punchSource, false, false, false);
+        }
+        void playRtypeLaserSound()
+        {
+            engine.Play2D(laserSource, false, false, false);
+        }
+        void playTruckedBuildingSound()
+        {
+            // The building sounds keep no source field and are played by name.
+            engine.Play2D(engine.GetSoundSource(sceneRandom.Next(2) == 0 ? "buildingcrack1" : "buildingcrack2"), false, false, false);
+        }
+        /// <summary>
+        /// The frame's work of a fight: the versus skip, the round (countdown, seat one's punch,
+        /// seat two's laser, hits, music), then the decision and its celebration. Returns whether
+        /// a fight phase owns the frame.
+        /// </summary>
+        bool manageFight()
+        {
+            if (challengerIntroRunning && (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT")) && interruptVersusScreen())
+            {
+                ShowVersusStoryboard.SkipToFill();
+            }
+            if (roundInProgress)
+            {
+                if (!decidingWinner)
+                {
+                    roundCountdown();
+                }
+                if (actionStarted("RAMPAGE_SELECT") && georgeState == rampageState.climbing)
+                {
+                    engine.Play2D(georgeSwingSource, false, false, false);
+                    rampageCurrentFrame = 3;
+                    rampageFrameToDisplay = 0;
+                    RampageMonsterRectangle.Fill = rampageMonsterAnimationFrames[rampageCharacterChoice][timeCode][rampageCurrentFrame];
+                    // George's reach (GeorgeBodyCollisionBox) finds the ship, or else the building.
+                    if (rtypeShipState == rtypeState.flying && elementBounds(GeorgeBodyCollisionBox).IntersectsWith(elementBounds(Rtype)))
+                    {
+                        playGeorgePunchSound();
+                        Two.Width = Math.Max(0, Two.Width - Math.Ceiling(68 * resolutionXMultiplier));
+                        spillBlood();
+                        shakeScreen();
+                        if (Two.Width == 0)
+                        {
+                            destroyRtype();
+                        }
+                    }
+                    else
+                    {
+                        georgePunchBuilding();
+                    }
+                }
+                if (actionStarted("RTYPE_SELECT") && rtypeShipState == rtypeState.flying)
+                {
+                    rtypeShootLaser();
+                }
+                Rect georgeBox = elementBounds(GeorgeCollisionBox);
+                foreach (Rectangle laser in laserBeams.Values)
+                {
+                    if (laser.Visibility == Visibility.Visible && georgeState == rampageState.climbing && elementBounds(laser).IntersectsWith(georgeBox))
+                    {
+                        laser.Visibility = Visibility.Hidden;
+                        engine.Play2D(lightPunchSource, false, false, false);
+                        One.Width = Math.Max(0, One.Width - Math.Ceiling(34 * resolutionXMultiplier));
+                        spillBlood();
+                        shakeScreen();
+                        if (One.Width == 0)
+                        {
+                            destroyGeorge("laser");
+                        }
+                    }
+                }
+                // A beam that hits is hidden; once every beam is spent or past the right edge, all go.
+                if (laserBeams.Count > 0 && laserBeams.Values.All(laser => laser.Visibility != Visibility.Visible || Canvas.GetLeft(laser) >= width))
+                {
+                    cleanUpLaserBeams();
+                }
+                // Under lowHealthWidth the KO lights up and the music speeds up.
+                bool lowHealth = One.Width < lowHealthWidth || Two.Width < lowHealthWidth;
+                ((ImageBrush)KO.Fill).Viewbox = koRects[lowHealth ? 1 : 0];
+                if (music && lowHealth && guileFastMusicInstance == null)
+                {
+                    if (guileMusicInstance != null)
+                    {
+                        guileMusicInstance.Stop();
+                        guileMusicInstance = null;
+                    }
+                    guileFastMusicInstance = engine.Play2D(guileFastMusicSource, true, false, false);
+                }
+            }
+            if (decidingWinner && !waitingForDeathAnimations && !celebratingVictory)
+            {
+                makeFightDecision();
+                // The round ends with the decision; the fighters' ends still play out.
+                roundInProgress = !waitingForDeathAnimations;
+            }
+            if (waitingForDeathAnimations)
+            {
+                waitForDeathAnimations();
+            }
+            else if (celebratingVictory && (temporaryChampion == -1 || temporaryChampion == -2))
+            {
+                renderDecision();
+            }
+            return challengerJoined || roundInProgress || decidingWinner || waitingForDeathAnimations || celebratingVictory;
+        }
+        /// <summary>
+        /// In the list, either seat's START brings in a new challenger; with freeforall no fight
+        /// starts. The monster beaten in the last decided fight makes way for the next one.
+        /// </summary>
+        void manageChallenger()
+        {
+            if (freeForAll || !(actionStarted("RAMPAGE_START") || actionStarted("RTYPE_START")))
+            {
+                return;
+            }
+            if (decisionMade && champion == 1)
+            {
+                chooseRampageCharacter(true);
+            }
+            decisionMade = false;
+            challengerJoined = true;
+            challengerIntroRunning = true;
+            stopVideo();
+            resetVideo();
+            GameList.Visibility = Visibility.Hidden;
+            PressStartRectangle.Visibility = Visibility.Hidden;
+            makeCrowdFlee();
+            versusSoundInstance = null;
+            challengerSoundInstance = engine.Play2D(challengerSource, false, false, false);
+            ShowVersusStoryboard.Begin();
+        }
+        /// <summary>
+        /// Every unpaused frame: debris and decals, the building coming down, and every 150 ms the
+        /// spectators, the fighters, George and the ship step on a frame.
+        /// </summary>
+        void animateAttractScene()
+        {
+            bool fightOn = challengerJoined || roundInProgress || decidingWinner || waitingForDeathAnimations || celebratingVictory;
+            animateDebris();
+            animateBuildingChunkDecal();
+            // The building is down when every block is broken (tag 5 or more). Between fights
+            // George falls with it and both come back once he has landed; in a fight it stands
+            // again at once.
+            if (buildingBlocks.All(block => (int)block.GetValue(TagProperty) >= 5) && (fightOn || georgeState == rampageState.climbing))
+            {
+                engine.Play2D(engine.GetSoundSource("buildingcrumble"), false, false, false);
+                if (fightOn)
+                {
+                    respawnBuilding();
+                }
+                else
+                {
+                    destroyGeorge("building");
+                }
+            }
+            if (georgeState == rampageState.dead && !fightOn)
+            {
+                respawnBuilding();
+                spawnRampageMonster(true);
+            }
+
+            if (!spectateStopWatch.IsRunning)
+            {
+                spectateStopWatch.Start();
+            }
+            if (spectateStopWatch.ElapsedMilliseconds < 150)
+            {
+                return;
+            }
+            spectateStopWatch.Restart();
+
+            spectatorsCurrentFrame = (spectatorsCurrentFrame + 1) % spectatorAnimations[streetFighterEditionAnimation][timeCode].Count;
+            setSpectatorTileGraphics();
+            // The fighters' blow (frame 4) draws blood.
+            fighterCurrentFrame = (fighterCurrentFrame + 1) % fightersAnimationFrames[timeCode].Count;
+            FightersRectangle.Fill = fightersAnimationFrames[timeCode][fighterCurrentFrame];
+            if (fighterCurrentFrame == 4)
+            {
+                spillBlood();
+            }
+
+            // George climbs on frames 0 and 1; outside a round he winds up (2) and punches (3)
+            // every sixth step. Frames 4 and 5 burn, 6 and 7 fall.
+            rampageFrameToDisplay++;
+            if (georgeState == rampageState.climbing)
+            {
+                if (!roundInProgress && rampageFrameToDisplay % 6 == 5)
+                {
+                    rampageCurrentFrame = 3;
+                    georgePunchBuilding();
+                }
+                else
+                {
+                    rampageCurrentFrame = !roundInProgress && rampageFrameToDisplay % 6 == 4 ? 2 : rampageFrameToDisplay % 2;
+                }
+            }
+            else
+            {
+                rampageCurrentFrame = (georgeState == rampageState.burning ? 4 : 6) + rampageFrameToDisplay % 2;
+            }
+            RampageMonsterRectangle.Fill = rampageMonsterAnimationFrames[rampageCharacterChoice][timeCode][rampageCurrentFrame];
+
+            // The ship keeps its firing frame (1) for two steps after a shot; a dead ship runs
+            // through the plasma frames (11 to 13) and is gone.
+            rtypeFrameToDisplay++;
+            if (rtypeShipState == rtypeState.dead)
+            {
+                if (rtypeFrameToDisplay < 3)
+                {
+                    rtypeCurrentFrame = 11 + rtypeFrameToDisplay;
+                }
+                else
+                {
+                    Rtype.Visibility = Visibility.Hidden;
+                    rtypeDestroyed = true;
+                }
+            }
+            else if (rtypeFrameToDisplay > 1)
+            {
+                rtypeCurrentFrame = 0;
+            }
+            Rtype.Fill = rtypeAnimationFrames[timeCode][rtypeCurrentFrame];
+        }
+        Rect elementBounds(FrameworkElement element)
+        {
+            return new Rect(Canvas.GetLeft(element), Canvas.GetTop(element), element.Width, element.Height);
+        }
+        void spillBlood()
+        {
+            // Begun with this window so that pauseFrontend and resumeFrontend can reach them.
+            blood1Storyboard.Begin(this, true);
+            blood2Storyboard.Begin(this, true);
+            blood3Storyboard.Begin(this, true);
+            blood4Storyboard.Begin(this, true);
+        }
+        void shakeScreen()
+        {
+            screenShaking = true;
+            screenShakeTicks = 0;
+            screenShakeTimer.Start();
+        }
+        void screenShakeTimer_Tick(object sender, EventArgs e)
+        {
+            // Half a second of random jolts, then the scene settles back in place.
+            screenShakeTicks++;
+            if (screenShakeTicks > 15)
+            {
+                screenShakeTimer.Stop();
+                screenShaking = false;
+                FrontEndContainer.RenderTransform = Transform.Identity;
+                return;
+            }
+            FrontEndContainer.RenderTransform = new TranslateTransform(sceneRandom.Next(screenShakeStartRange, screenShakeEndRange), sceneRandom.Next(screenShakeStartRange, screenShakeEndRange));
+        }
+        void winnerTextTimer_Tick(object sender, EventArgs e)
+        {
+            // The winner's text flashes between its two frames for 3.5 s of unpaused time, then
+            // the rematch storyboards take the fight back to the list.
+            if (menuOpen)
+            {
+                return;
+            }
+            victoryTimer.Start();
+            winnerTextFrameToDisplay ^= 1;
+            ((ImageBrush)WinnerRectangle.Fill).Viewbox = winnerTextRects[winnerTextFrameToDisplay];
+            if (victoryTimer.ElapsedMilliseconds > 3500)
+            {
+                winnerTextTimer.Stop();
+                victoryTimer.Reset();
+                showWinnerText = false;
+                decidingWinner = false;
+                decisionMade = true;
+                RematchStartStoryboard.Begin();
+            }
+        }
+        /// <summary>
+        /// The fight's storyboards (all on Opacity), their Completed handlers that drive the phases,
+        /// and the shake and winner text ticks.
+        /// </summary>
+        void provisionFightStoryboards()
+        {
+            // NEW CHALLENGER flashes for 2.5 s, then the versus screen fades in and holds to 8 s.
+            DoubleAnimationUsingKeyFrames challengerFlash = new DoubleAnimationUsingKeyFrames();
+            for (int i = 0; i <= 10; i++)
+            {
+                challengerFlash.KeyFrames.Add(new DiscreteDoubleKeyFrame(i % 2 == 0 && i < 10 ? 1 : 0, KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(250 * i))));
+            }
+            challengerFlash.Completed += new EventHandler(challengerFlash_Completed);
+            addOpacityAnimation(ShowVersusStoryboard, challengerFlash, NewChallengerText);
+            DoubleAnimation versusIn = new DoubleAnimation(0, 1, new Duration(TimeSpan.FromSeconds(0.5)));
+            versusIn.BeginTime = TimeSpan.FromSeconds(2.5);
+            addOpacityAnimation(ShowVersusStoryboard, versusIn, VsOverlay);
+            ShowVersusStoryboard.Duration = new Duration(TimeSpan.FromSeconds(8));
+            ShowVersusStoryboard.Completed += new EventHandler(ShowVersusStoryboard_Completed);
+
+            // The versus screen fades out under FIGHT; the round begins when FIGHT goes.
+            addOpacityAnimation(HideVersusStoryboard, new DoubleAnimation(1, 0, new Duration(TimeSpan.FromSeconds(0.5))), VsOverlay);
+            DoubleAnimationUsingKeyFrames fightText = new DoubleAnimationUsingKeyFrames();
+            fightText.KeyFrames.Add(new DiscreteDoubleKeyFrame(1, KeyTime.FromTimeSpan(TimeSpan.Zero)));
+            fightText.KeyFrames.Add(new DiscreteDoubleKeyFrame(0, KeyTime.FromTimeSpan(TimeSpan.FromSeconds(1.5))));
+            addOpacityAnimation(HideVersusStoryboard, fightText, FightRectangle);
+            HideVersusStoryboard.Completed += new EventHandler(HideVersusStoryboard_Completed);
+
+            // After the decision the scene fades out, stays dark while it is set up again, and
+            // fades back in with the list.
+            addOpacityAnimation(RematchStartStoryboard, new DoubleAnimation(1, 0, new Duration(TimeSpan.FromSeconds(1))), FrontEndContainer);
+            RematchStartStoryboard.Completed += new EventHandler(RematchStartStoryboard_Completed);
+            addOpacityAnimation(RematchEndStoryboard, new DoubleAnimation(0, 0, new Duration(TimeSpan.FromSeconds(0.5))), FrontEndContainer);
+            RematchEndStoryboard.Completed += new EventHandler(RematchEndStoryboard_Completed);
+            addOpacityAnimation(ShowFrontEndStoryboard, new DoubleAnimation(0, 1, new Duration(TimeSpan.FromSeconds(1))), FrontEndContainer);
+
+            // The scanlines on the snapshot screen flicker all the time.
+            DoubleAnimation scanlines = new DoubleAnimation(0.7, 1, new Duration(TimeSpan.FromSeconds(0.05)));
+            scanlines.AutoReverse = true;
+            scanlines.RepeatBehavior = RepeatBehavior.Forever;
+            addOpacityAnimation(ScreenStoryBoard, scanlines, ScreenDoor);
+            ScreenStoryBoard.Begin();
+
+            screenShakeTimer.Tick += new EventHandler(screenShakeTimer_Tick);
+            winnerTextTimer.Tick += new EventHandler(winnerTextTimer_Tick);
+        }
+        void addOpacityAnimation(Storyboard storyboard, AnimationTimeline animation, UIElement target)
+        {
+            Storyboard.SetTarget(animation, target);
+            Storyboard.SetTargetProperty(animation, new PropertyPath(UIElement.OpacityProperty));
+            storyboard.Children.Add(animation);
+        }
+        void challengerFlash_Completed(object sender, EventArgs e)
+        {
+            versusSoundInstance = engine.Play2D(versusSource, false, false, false);
+        }
+        void ShowVersusStoryboard_Completed(object sender, EventArgs e)
+        {
+            // FIGHT: the fighters start afresh behind the versus screen.
+            challengerIntroRunning = false;
+            resetFighters();
+            fightSoundInstance = engine.Play2D(fightSource, false, false, false);
+            HideVersusStoryboard.Begin();
+        }
+        void HideVersusStoryboard_Completed(object sender, EventArgs e)
+        {
+            challengerJoined = false;
+            roundInProgress = true;
+            // A menu closed during the intro resumes only the intro (toggleMenu), so the rest of
+            // the scene is resumed here.
+            resumeFrontend();
+            roundDuration = 99;
+            FirstDigitImage.Viewbox = (blueNumbers ? altNumberRects : numberRects)[9];
+            SecondDigitImage.Viewbox = FirstDigitImage.Viewbox;
+            KOCountdown.Opacity = 1;
+            roundTimer.Restart();
+            if (music)
+            {
+                guileMusicInstance = engine.Play2D(guileMusicSource, true, false, false);
+            }
+        }
+        void RematchStartStoryboard_Completed(object sender, EventArgs e)
+        {
+            // Behind the dark the banners go, the crowd comes back and the fighters start afresh.
+            WinnerRectangle.Visibility = Visibility.Hidden;
+            DrawGameRectangle.Visibility = Visibility.Hidden;
+            DoubleKODecision.Visibility = Visibility.Hidden;
+            KOCountdown.Opacity = 0;
+            engine.StopAllSounds();
+            foreach (Rectangle spectator in spectatorTiles)
+            {
+                spectator.BeginAnimation(Canvas.RightProperty, null);
+                spectator.BeginAnimation(Canvas.BottomProperty, null);
+            }
+            resetFighters();
+            temporaryChampion = 2;
+            RematchEndStoryboard.Begin();
+        }
+        void RematchEndStoryboard_Completed(object sender, EventArgs e)
+        {
+            celebratingVictory = false;
+            resumeFrontend();
+            PressStartRectangle.Visibility = Visibility.Visible;
+            ShowFrontEndStoryboard.Begin();
+        }
+        void resetFighters()
+        {
+            flamingStoryboard.Stop(this);
+            spawnRampageMonster(true);
+            respawnBuilding();
+            rtypeShipState = rtypeState.flying;
+            rtypeDestroyed = false;
+            rtypeCurrentFrame = 0;
+            Rtype.Visibility = Visibility.Visible;
+            RtypeFlyingStoryboard.Begin();
+            Two.Width = lifeBarWidth;
+            cleanUpLaserBeams();
+        }
+        /// <summary>
+        /// George, his boxes and the ship (sprites drawn at twice their pixels, as George's
+        /// sheets are), the explosion frames, the versus portraits and names, and the knife.
+        /// </summary>
+        void setCharacterDimensions()
+        {
+            double towerLeft = width - totalBuildingsWidth * resolutionXMultiplier;
+            double georgeLeft = towerLeft - Math.Ceiling(60 * resolutionXMultiplier);
+            foreach (Rectangle george in new Rectangle[] { RampageMonsterRectangle, RampageMonsterFlameRectangle, GeorgeDamageDecal })
+            {
+                george.Width = Math.Ceiling(304 * resolutionXMultiplier);
+                george.Height = Math.Ceiling(288 * resolutionXMultiplier);
+                Canvas.SetLeft(george, georgeLeft);
+            }
+            // The boxes' tops follow George (provisionRampageClimbingAnimation). The laser hits
+            // GeorgeCollisionBox, GeorgeBodyCollisionBox is his reach towards the ship, and
+            // George2CollisionBox (climbing) and George3CollisionBox (on top, in the top block)
+            // are his fist on the building.
+            setBox(GeorgeCollisionBox, georgeLeft + 70 * resolutionXMultiplier, 160, 200);
+            setBox(GeorgeBodyCollisionBox, georgeLeft - 120 * resolutionXMultiplier, 200, 160);
+            setBox(George2CollisionBox, towerLeft + 40 * resolutionXMultiplier, 100, 40);
+            setBox(George3CollisionBox, towerLeft + 40 * resolutionXMultiplier, 100, 40);
+            Canvas.SetTop(George3CollisionBox, Math.Ceiling(60 * resolutionXMultiplier));
+
+            Rtype.Width = Math.Ceiling(308 * resolutionXMultiplier);
+            Rtype.Height = Math.Ceiling(236 * resolutionXMultiplier);
+            Canvas.SetTop(Rtype, Math.Ceiling(140 * resolutionXMultiplier));
+            rtypeShipOnlyLength = Math.Ceiling(250 * resolutionXMultiplier);
+            rtypeLaserWidth = Math.Ceiling(120 * resolutionXMultiplier);
+            rtypeLaserHeight = Math.Ceiling(32 * resolutionXMultiplier);
+            rtypeLaserVerticalPosition = Math.Ceiling(242 * resolutionXMultiplier);
+            // The plasma frames follow the eleven ship frames, as frames 11 to 13.
+            var plasma = BigBlue.ImageLoading.loadImage("plasma.png", integerMultiplier);
+            foreach (System.Collections.Generic.List<ImageBrush> frames in rtypeAnimationFrames)
+            {
+                foreach (Rect rect in plasmaRects)
+                {
+                    frames.Add(BigBlue.ImageLoading.loadAnimationFrame(plasma, rect, BrushMappingMode.Absolute, TileMode.None, AlignmentX.Left, AlignmentY.Top, integerMultiplier));
+                }
+            }
+
+            // One portrait and one name (in names.png) per rampage character.
+            for (int c = 0; c < 3; c++)
+            {
+                versusBgBrush.Add(BigBlue.ImageLoading.loadImageBrush("versus" + c + ".png", TileMode.None, AlignmentX.Left, AlignmentY.Top, nullRect, BrushMappingMode.Absolute, nullRect, BrushMappingMode.Absolute, true, integerMultiplier));
+                lifeBarNameRects.Add(new Rect(0, 48 * c, 211, 44));
+            }
+
+            knifeHeight = Math.Ceiling(150 * resolutionXMultiplier);
+            knifeTableOffset = Math.Ceiling(200 * resolutionXMultiplier);
+            KnifeRectangle.Width = Math.Ceiling(60 * resolutionXMultiplier);
+            KnifeRectangle.Height = knifeHeight;
+            Canvas.SetLeft(KnifeRectangle, Math.Ceiling(280 * resolutionXMultiplier));
+        }
+        void setBox(Rectangle box, double left, double boxWidth, double boxHeight)
+        {
+            // left is already scaled; the sizes are at 1920x1080.
+            Canvas.SetLeft(box, Math.Ceiling(left));
+            box.Width = Math.Ceiling(boxWidth * resolutionXMultiplier);
+            box.Height = Math.Ceiling(boxHeight * resolutionXMultiplier);
+        }
+        /// <summary>
+        /// The buildings fill totalBuildingsWidth at the right: the tower of blocks George climbs
+        /// at their left edge (the blocks stack from the top, as respawnBuilding places them), the
+        /// snapshot screen on their face. Bushes and spectators line the bottom. Sheets are per
+        /// time code, and the buildings' also per portraitModeIndex.
+        /// </summary>
+        void setBackgroundDimensions()
+        {
+            string[] times = { "", "_sunset", "_night" };
+            double buildingsWidth = totalBuildingsWidth * resolutionXMultiplier;
+            double towerLeft = width - buildingsWidth;
+            double chunkWidth = Math.Ceiling(248 * resolutionXMultiplier);
+            double tileWidth = Math.Ceiling(480 * resolutionXMultiplier);
+
+            for (int t = 0; t < 3; t++)
+            {
+                bgBuildings.Add(loadSceneBrush("bgbuildings" + times[t] + ".png"));
+                bushImageBrushes.Add(loadSceneBrush("bushes" + times[t] + ".png"));
+                mainBuildingImages.Add(new System.Collections.Generic.List<ImageBrush>());
+                buildingRoofImages.Add(new System.Collections.Generic.List<ImageBrush>());
+                buildingSnapshotFrameImages.Add(new System.Collections.Generic.List<ImageBrush>());
+                for (int p = 0; p < 2; p++)
+                {
+                    mainBuildingImages[t].Add(loadSceneBrush("building" + p + times[t] + ".png"));
+                    buildingRoofImages[t].Add(loadSceneBrush("buildingroof" + p + times[t] + ".png"));
+                    buildingSnapshotFrameImages[t].Add(loadSceneBrush("screenframe" + p + times[t] + ".png"));
+                }
+                // buildingRects 0 to 15 are the block frames, 16 to 19 the debris frames.
+                var blockSheet = BigBlue.ImageLoading.loadImage("buildingblocks" + times[t] + ".png", integerMultiplier);
+                buildingBlockAnimationFrames.Add(new System.Collections.Generic.List<ImageBrush>());
+                buildingDebrisAnimationFrames.Add(new System.Collections.Generic.List<ImageBrush>());
+                for (int r = 0; r < buildingRects.Count; r++)
+                {
+                    (r < 16 ? buildingBlockAnimationFrames[t] : buildingDebrisAnimationFrames[t]).Add(BigBlue.ImageLoading.loadAnimationFrame(blockSheet, buildingRects[r], BrushMappingMode.Absolute, TileMode.None, AlignmentX.Left, AlignmentY.Top, integerMultiplier));
+                }
+                for (int e = 0; e < 2; e++)
+                {
+                    if (t == 0)
+                    {
+                        spectatorAnimations.Add(new System.Collections.Generic.List<System.Collections.Generic.List<ImageBrush>>());
+                    }
+                    var spectatorSheet = BigBlue.ImageLoading.loadImage("spectators" + e + times[t] + ".png", integerMultiplier);
+                    spectatorAnimations[e].Add(new System.Collections.Generic.List<ImageBrush>());
+                    for (int f = 0; f < 3; f++)
+                    {
+                        spectatorAnimations[e][t].Add(BigBlue.ImageLoading.loadAnimationFrame(spectatorSheet, new Rect(0, 184 * f, 480, 180), BrushMappingMode.Absolute, TileMode.None, AlignmentX.Left, AlignmentY.Top, integerMultiplier));
+                    }
+                }
+            }
+
+            BgBuildingsRectangle.Width = width;
+            BgBuildingsRectangle.Height = Math.Ceiling(340 * resolutionXMultiplier);
+            Canvas.SetTop(BgBuildingsRectangle, height - bushHeight - Math.Ceiling(300 * resolutionXMultiplier));
+            BuildingRectangle.Width = buildingsWidth;
+            BuildingRectangle.Height = height;
+            Canvas.SetLeft(BuildingRectangle, towerLeft);
+            BuildingRoofRectangle.Width = buildingsWidth;
+            BuildingRoofRectangle.Height = Math.Ceiling(40 * resolutionXMultiplier);
+            Canvas.SetLeft(BuildingRoofRectangle, towerLeft);
+
+            // The snapshot screen, 4:3, in its frame right of the list.
+            snapShotWidth = Math.Ceiling(640 * resolutionXMultiplier);
+            snapShotHeight = Math.Ceiling(480 * resolutionXMultiplier);
+            screenBackgroundTopPosition = Math.Ceiling(100 * resolutionXMultiplier);
+            double frameWidth = Math.Ceiling(30 * resolutionXMultiplier);
+            double screenRight = Math.Ceiling(40 * resolutionXMultiplier);
+            ScreenBackgroundRectangle.Width = snapShotWidth + frameWidth * 2;
+            ScreenBackgroundRectangle.Height = snapShotHeight + frameWidth * 2;
+            Canvas.SetRight(ScreenBackgroundRectangle, screenRight);
+            Canvas.SetTop(ScreenBackgroundRectangle, screenBackgroundTopPosition);
+            foreach (FrameworkElement screen in new FrameworkElement[] { SnapShotRectangle, Video, ScreenDoor })
+            {
+                screen.Width = snapShotWidth;
+                screen.Height = snapShotHeight;
+                Canvas.SetRight(screen, screenRight + frameWidth);
+                Canvas.SetTop(screen, screenBackgroundTopPosition + frameWidth);
+            }
+
+            ForegroundObjects.Width = width;
+            ForegroundObjects.Height = height;
+            FightersRectangle.Width = Math.Ceiling(1189 * resolutionXMultiplier);
+            FightersRectangle.Height = Math.Ceiling(694 * resolutionXMultiplier);
+
+            for (int i = 0; i * tileWidth < width; i++)
+            {
+                Rectangle bush = addSceneRectangle(tileWidth, bushHeight, 15);
+                Canvas.SetLeft(bush, i * tileWidth);
+                Canvas.SetTop(bush, height - bushHeight);
+                bushTiles.Add(bush);
+                // makeCrowdFlee counts the same Z-indexes down from 110.
+                Rectangle spectator = addSceneRectangle(tileWidth, Math.Ceiling(180 * resolutionXMultiplier), 110 - i);
+                Canvas.SetRight(spectator, i * tileWidth);
+                Canvas.SetBottom(spectator, 0);
+                spectatorTiles.Add(spectator);
+            }
+
+            // Each block has a decal over it and debris that falls from its top to the bottom.
+            chunkHeight = Math.Ceiling((height - bushHeight / 2) / numberOfBuildingChunks);
+            for (int i = 0; i < numberOfBuildingChunks; i++)
+            {
+                Rectangle block = addSceneRectangle(chunkWidth, chunkHeight, 1);
+                Rectangle decal = addSceneRectangle(chunkWidth, chunkHeight, 2);
+                Rectangle debris = addSceneRectangle(chunkWidth, Math.Ceiling(82 * resolutionXMultiplier), 12);
+                Canvas.SetLeft(block, towerLeft);
+                Canvas.SetLeft(decal, towerLeft);
+                Canvas.SetTop(decal, chunkHeight * i);
+                Canvas.SetLeft(debris, towerLeft);
+                buildingBlocks.Add(block);
+                buildingBlockDecals.Add(decal);
+                buildingDebris.Add(debris);
+
+                DoubleAnimation fall = new DoubleAnimation(chunkHeight * i, height, new Duration(TimeSpan.FromSeconds(1)));
+                fall.AccelerationRatio = 1;
+                Storyboard.SetTarget(fall, debris);
+                Storyboard.SetTargetProperty(fall, new PropertyPath("(Canvas.Top)"));
+                Storyboard debrisStoryboard = new Storyboard();
+                debrisStoryboard.Children.Add(fall);
+                debrisStoryboards.Add(debrisStoryboard);
+            }
+        }
+        ImageBrush loadSceneBrush(string fileName)
+        {
+            return BigBlue.ImageLoading.loadImageBrush(fileName, TileMode.None, AlignmentX.Left, AlignmentY.Top, nullRect, BrushMappingMode.Absolute, nullRect, BrushMappingMode.Absolute, true, integerMultiplier);
+        }
+        Rectangle addSceneRectangle(double rectangleWidth, double rectangleHeight, int zIndex)
+        {
+            // Tag 0 is the untouched state that respawnBuilding and colorBuildingObjects read.
+            Rectangle rectangle = new Rectangle();
+            rectangle.Width = rectangleWidth;
+            rectangle.Height = rectangleHeight;
+            rectangle.IsHitTestVisible = false;
+            rectangle.Tag = 0;
+            Panel.SetZIndex(rectangle, zIndex);
+            FrontEndContainer.Children.Add(rectangle);
+            return rectangle;
         }
         void setGameListDimensions()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -28,6 +29,401 @@ namespace FenbeFen
 
     public partial class MainWindow : Window
     {
+        #region Fields
+        // Program folder, sound engine and the root of config.xml; the constructor sets them.
+        private string path;
+        private ISoundEngine engine;
+        private System.Xml.XmlNode configNode;
+
+        // Settings read by readConfigFile
+        private FontFamily gameListFont = new FontFamily("Arial");
+        private TextAlignment gameListAlignment = TextAlignment.Center;
+        private bool displayWindowsBorder = false;
+        private double configResolutionX;
+        private double configResolutionY;
+        private bool displayExitItemInMenu = true;
+        private bool globalInputs = false;
+        private double textScaleMultiplier = 1;
+        private bool mouseCursorTrapped = false;
+        private double wmpVolume = 0.5;
+        private double minimumVolume = 0;
+        private string marqueeDisplayName = string.Empty;
+        private string flyerDisplayName = string.Empty;
+        private string instructionDisplayName = string.Empty;
+        // Despite the name, held in milliseconds (readConfigFile multiplies by 60000); 0 means off.
+        private double screenSaverTimeInMinutes = 0;
+        private int launchInputDelay = 0;
+        private bool stretch = false;
+        private bool snapshotFlicker = false;
+        private string defaultCategory = string.Empty;
+        private bool freeForAll = false;
+        private int screenRotation = 0;
+        private bool music = false;
+        private int streetFighterEdition = 1;
+        private int streetFighterEditionAnimation = 1;
+        private bool renderCategories = false;
+        private bool letterbox = false;
+        private bool hideMouseCursor = false;
+        // 0 landscape, 1 portrait; picks the art set by file name.
+        private int portraitModeIndex = 0;
+
+        // Screen size and scale (1920x1080 at multiplier 1)
+        private double width = 1920;
+        private double height = 1080;
+        private double resolutionXMultiplier = 1;
+        private double textMultiplier = 1;
+        private int integerMultiplier = 1;
+        private double baseFontSize = 40;
+
+        // Inputs
+        private Dictionary<IntPtr, Dictionary<ushort, string>> keyboardDictionary = new Dictionary<IntPtr, Dictionary<ushort, string>>();
+        private Dictionary<IntPtr, Dictionary<string, string>> mouseDevices = new Dictionary<IntPtr, Dictionary<string, string>>();
+        private Dictionary<PlayerIndex, Dictionary<string, string>> xInputDevices = new Dictionary<PlayerIndex, Dictionary<string, string>>();
+        private Dictionary<string, frontendKeyState> frontendInputs = new Dictionary<string, frontendKeyState>();
+        private System.Diagnostics.Stopwatch launchInputDelayTimer = new System.Diagnostics.Stopwatch();
+
+        // Games list
+        private string gamesListFile;
+        private bool awaitingAsync = false;
+        private string[] titles;
+        private ImageBrush[] snapShots;
+        private ImageBrush[] marquees;
+        private ImageBrush[] flyers;
+        private ImageBrush[] instructions;
+        private Uri[] videoUrls;
+        private string[] directories;
+        private string[] binaries;
+        private string[] args;
+        private bool[] killChoice;
+        private string[] preDirectories;
+        private string[] preBinaries;
+        private string[] preArgs;
+        private string[] postDirectories;
+        private string[] postBinaries;
+        private string[] postArgs;
+        // Last valid index, not the count; -1 is an empty list.
+        private int totalGames = -1;
+        private int totalList = -1;
+        private int selectedGameIndex = 0;
+        // -1 so that the first render is never taken for an unchanged index.
+        private int lastGameIndex = -1;
+        private bool gameListDirty = false;
+        private System.Diagnostics.Stopwatch gameListTimer = new System.Diagnostics.Stopwatch();
+        // List repeat delay in ms; it shrinks by timeToChangeScale while a move is held and goes
+        // back to defaultTimeToChange when none is.
+        private const int defaultTimeToChange = 300;
+        private int timeToChange = defaultTimeToChange;
+        private int timeToChangeScale = 40;
+        private int defaultItemsToPage = 1;
+        private int currentItemsToPage = 1;
+        private int numberOfListItems;
+        private int menuHalfWayPoint;
+        private double selectedGameHeight;
+        private double unselectedGameHeight;
+        private double individualExtraMargin;
+        private double selectedGameFontSize;
+        private double gameFontSize;
+        private Thickness selectedGamePadding;
+        private Thickness gamePadding;
+        private ImageBrush versusThumbnailImage;
+
+        // Categories
+        private bool categorySelection = false;
+        private string[] categories;
+        private string[] categoryLists;
+        private ImageBrush[] categoryThumbnails;
+        private ImageBrush[] categoryMarquees;
+        private ImageBrush[] categoryFlyers;
+        private ImageBrush[] categoryInstructions;
+        private Uri[] categoryVideoUrls;
+        private int totalCategories = -1;
+
+        // Secondary displays
+        private bool marqueeDisplay = false;
+        private bool flyerDisplay = false;
+        private bool instructionDisplay = false;
+        private SecondaryWindow marqueeWindow;
+        private SecondaryWindow flyerWindow;
+        private SecondaryWindow instructionWindow;
+        private double marqueeWindowWidth;
+        private double flyerWindowWidth;
+        private double instructionWindowWidth;
+
+        // Video preview (durations and length in ms)
+        private bool isVideoPlaying = false;
+        private bool videoFading = false;
+        private bool videoMaterializing = false;
+        // 0 while the length of the current video is not known.
+        private double videoLength = 0;
+        private int videoFadeInDuration = 1000;
+        private int videoFadeOutDuration = 1000;
+        private System.Diagnostics.Stopwatch videoFadeInStopwatch = new System.Diagnostics.Stopwatch();
+        private System.Diagnostics.Stopwatch videoFadeOutStopwatch = new System.Diagnostics.Stopwatch();
+        private Storyboard videoFadeInStoryboard = new Storyboard();
+        private Storyboard videoFadeOutStoryboard = new Storyboard();
+        private double snapShotWidth;
+        private double snapShotHeight;
+
+        // Frontend state
+        private bool itsGoTime = false;
+        private bool pausedBySystem = false;
+        private bool menuOpen = false;
+        private int selectedMenuIndex = 0;
+        // Last menu index, not the count.
+        private int totalMenuItems;
+        private bool screenSaver = false;
+        private System.Diagnostics.Stopwatch screenSaverTimer = new System.Diagnostics.Stopwatch();
+        private SolidColorBrush yellowBrush = Brushes.Yellow;
+        private SolidColorBrush whiteBrush = Brushes.White;
+        private SolidColorBrush blueBrush = Brushes.Blue;
+        private SolidColorBrush transparentBrush = Brushes.Transparent;
+        private SolidColorBrush transparentBlueBrush = (SolidColorBrush)new SolidColorBrush(Color.FromArgb(128, 0, 64, 192)).GetCurrentValueAsFrozen();
+
+        // Time of day: 0 morning, 1 sunset, 2 night
+        private int timeCode = 0;
+        private System.Windows.Threading.DispatcherTimer timeCodeTimer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromMinutes(1) };
+        private Color morningSkyColor1 = Color.FromRgb(66, 133, 214);
+        private Color morningSkyColor2 = Color.FromRgb(90, 156, 226);
+        private Color morningSkyColor3 = Color.FromRgb(118, 177, 235);
+        private Color morningSkyColor4 = Color.FromRgb(150, 198, 242);
+        private Color morningSkyColor5 = Color.FromRgb(182, 219, 248);
+        private Color sunsetSkyColor1 = Color.FromRgb(72, 52, 120);
+        private Color sunsetSkyColor2 = Color.FromRgb(128, 64, 132);
+        private Color sunsetSkyColor3 = Color.FromRgb(196, 88, 110);
+        private Color sunsetSkyColor4 = Color.FromRgb(236, 128, 72);
+        private Color sunsetSkyColor5 = Color.FromRgb(250, 176, 80);
+        private Color nightSkyColor1 = Color.FromRgb(8, 10, 32);
+        private Color nightSkyColor2 = Color.FromRgb(14, 18, 48);
+        private Color nightSkyColor3 = Color.FromRgb(20, 28, 64);
+        private Color nightSkyColor4 = Color.FromRgb(28, 38, 80);
+        private Color nightSkyColor5 = Color.FromRgb(38, 50, 96);
+        // [timeCode][layer], sky colours 2 to 5
+        private List<List<Color>> stippledLayerColors = new List<List<Color>>();
+        private Storyboard SkyStoryBoard = new Storyboard();
+        private Storyboard Sky2StoryBoard = new Storyboard();
+        private Storyboard Sky3StoryBoard = new Storyboard();
+        private Storyboard Sky4StoryBoard = new Storyboard();
+        private Storyboard Cloud1StoryBoard = new Storyboard();
+        private Storyboard Cloud2StoryBoard = new Storyboard();
+        private Storyboard Cloud3StoryBoard = new Storyboard();
+        private Storyboard Cloud4StoryBoard = new Storyboard();
+        private Storyboard SkyGradientMorningStoryBoard1 = new Storyboard();
+        private Storyboard SkyGradientMorningStoryBoard2 = new Storyboard();
+        private Storyboard SkyGradientMorningStoryBoard3 = new Storyboard();
+        private Storyboard SkyGradientMorningStoryBoard4 = new Storyboard();
+        private Storyboard SkyGradientMorningStoryBoard5 = new Storyboard();
+        private Storyboard SkyGradientSunsetStoryBoard1 = new Storyboard();
+        private Storyboard SkyGradientSunsetStoryBoard2 = new Storyboard();
+        private Storyboard SkyGradientSunsetStoryBoard3 = new Storyboard();
+        private Storyboard SkyGradientSunsetStoryBoard4 = new Storyboard();
+        private Storyboard SkyGradientSunsetStoryBoard5 = new Storyboard();
+        private Storyboard SkyGradientNightStoryBoard1 = new Storyboard();
+        private Storyboard SkyGradientNightStoryBoard2 = new Storyboard();
+        private Storyboard SkyGradientNightStoryBoard3 = new Storyboard();
+        private Storyboard SkyGradientNightStoryBoard4 = new Storyboard();
+        private Storyboard SkyGradientNightStoryBoard5 = new Storyboard();
+        private Storyboard Stippled1MorningStoryBoard = new Storyboard();
+        private Storyboard Stippled2MorningStoryBoard = new Storyboard();
+        private Storyboard Stippled3MorningStoryBoard = new Storyboard();
+        private Storyboard Stippled4MorningStoryBoard = new Storyboard();
+        private Storyboard Stippled1SunsetStoryBoard = new Storyboard();
+        private Storyboard Stippled2SunsetStoryBoard = new Storyboard();
+        private Storyboard Stippled3SunsetStoryBoard = new Storyboard();
+        private Storyboard Stippled4SunsetStoryBoard = new Storyboard();
+        private Storyboard Stippled1NightStoryBoard = new Storyboard();
+        private Storyboard Stippled2NightStoryBoard = new Storyboard();
+        private Storyboard Stippled3NightStoryBoard = new Storyboard();
+        private Storyboard Stippled4NightStoryBoard = new Storyboard();
+
+        // Scenery, [timeCode] or [timeCode][portraitModeIndex]
+        private List<ImageBrush> bgBuildings = new List<ImageBrush>();
+        private List<List<ImageBrush>> mainBuildingImages = new List<List<ImageBrush>>();
+        private List<List<ImageBrush>> buildingSnapshotFrameImages = new List<List<ImageBrush>>();
+        private List<List<ImageBrush>> buildingRoofImages = new List<List<ImageBrush>>();
+        private List<ImageBrush> bushImageBrushes = new List<ImageBrush>();
+        private List<System.Windows.Shapes.Rectangle> bushTiles = new List<System.Windows.Shapes.Rectangle>();
+        private double bushHeight;
+        private double screenBackgroundTopPosition;
+        // At 1920x1080: setGameListDimensions reads it before the buildings are laid out.
+        private double totalBuildingsWidth = 1000;
+        // [edition][timeCode][frame]
+        private List<List<List<ImageBrush>>> spectatorAnimations = new List<List<List<ImageBrush>>>();
+        private List<System.Windows.Shapes.Rectangle> spectatorTiles = new List<System.Windows.Shapes.Rectangle>();
+        private int spectatorsCurrentFrame = 0;
+        private System.Diagnostics.Stopwatch spectateStopWatch = new System.Diagnostics.Stopwatch();
+        private Rect[] fighterRects = new Rect[6];
+        // [timeCode][frame]
+        private List<List<ImageBrush>> fightersAnimationFrames = new List<List<ImageBrush>>();
+        private int fighterCurrentFrame = 0;
+        private List<Rect> bloodRects = new List<Rect>();
+        private Storyboard blood1Storyboard = new Storyboard();
+        private Storyboard blood2Storyboard = new Storyboard();
+        private Storyboard blood3Storyboard = new Storyboard();
+        private Storyboard blood4Storyboard = new Storyboard();
+        private Storyboard ScreenStoryBoard = new Storyboard();
+
+        // Building that George punches
+        private List<Rect> buildingRects = new List<Rect>();
+        private List<System.Windows.Shapes.Rectangle> buildingBlocks = new List<System.Windows.Shapes.Rectangle>();
+        private List<System.Windows.Shapes.Rectangle> buildingBlockDecals = new List<System.Windows.Shapes.Rectangle>();
+        private List<System.Windows.Shapes.Rectangle> buildingDebris = new List<System.Windows.Shapes.Rectangle>();
+        // [timeCode][frame]
+        private List<List<ImageBrush>> buildingBlockAnimationFrames = new List<List<ImageBrush>>();
+        private List<List<ImageBrush>> buildingDebrisAnimationFrames = new List<List<ImageBrush>>();
+        private List<Storyboard> debrisStoryboards = new List<Storyboard>();
+        // Must equal buildingBlocks.Count.
+        private int numberOfBuildingChunks = 4;
+        private double chunkHeight;
+        private System.Diagnostics.Stopwatch debrisTimer = System.Diagnostics.Stopwatch.StartNew();
+        private System.Diagnostics.Stopwatch buildingTimer = System.Diagnostics.Stopwatch.StartNew();
+
+        // Rampage monster (seat one)
+        private rampageState georgeState = rampageState.climbing;
+        // 0 George, 1 Lizzie, 2 Ralph
+        private int rampageCharacterChoice = 0;
+        // [character][timeCode][frame]
+        private List<List<List<ImageBrush>>> rampageMonsterAnimationFrames = new List<List<List<ImageBrush>>>();
+        private List<Rect> flamingRects = new List<Rect>();
+        private Storyboard flamingStoryboard;
+        private int rampageCurrentFrame = 0;
+        private int rampageFrameToDisplay = 0;
+        private bool climbingUp = true;
+        private Storyboard GeorgeClimbingStoryBoard = new Storyboard();
+        private Storyboard GeorgeFallingStoryBoard = new Storyboard();
+
+        // R-Type ship (seat two)
+        private rtypeState rtypeShipState = rtypeState.flying;
+        private bool rtypeDestroyed = false;
+        // [timeCode][frame]
+        private List<List<ImageBrush>> rtypeAnimationFrames = new List<List<ImageBrush>>();
+        private int rtypeCurrentFrame = 0;
+        private int rtypeFrameToDisplay = 0;
+        private ImageBrush rtypeLaserBrush;
+        private List<Rect> laserRects = new List<Rect>();
+        private double rtypeLaserWidth;
+        private double rtypeLaserHeight;
+        private double rtypeLaserVerticalPosition;
+        private double rtypeShipOnlyLength;
+        private Dictionary<Guid, System.Windows.Shapes.Rectangle> laserBeams = new Dictionary<Guid, System.Windows.Shapes.Rectangle>();
+        private Dictionary<Guid, Storyboard> laserStoryboards = new Dictionary<Guid, Storyboard>();
+        private List<Rect> plasmaRects = new List<Rect>();
+        private Storyboard RtypeFlyingStoryboard = new Storyboard();
+
+        // Fight: challenger, versus, round and decision
+        private bool challengerJoined = false;
+        private bool challengerIntroRunning = false;
+        private bool roundInProgress = false;
+        private int roundDuration = 99;
+        private System.Diagnostics.Stopwatch roundTimer = new System.Diagnostics.Stopwatch();
+        private int currentDigitOne;
+        private int currentDigitTwo;
+        private bool blueNumbers = false;
+        private List<Rect> numberRects = new List<Rect>();
+        private List<Rect> altNumberRects = new List<Rect>();
+        private List<Rect> koRects = new List<Rect>();
+        // [rampageCharacterChoice]
+        private List<Rect> lifeBarNameRects = new List<Rect>();
+        private List<ImageBrush> versusBgBrush = new List<ImageBrush>();
+        private double lifeBarWidth;
+        private double lowHealthWidth;
+        private bool decidingWinner = false;
+        private bool decisionMade = false;
+        private System.Diagnostics.Stopwatch decisionTimer = new System.Diagnostics.Stopwatch();
+        private bool waitingForDeathAnimations = false;
+        // Outcomes are 0 and 1 (that seat wins), -1 (double KO) and -2 (time over, no KO); 2 is no
+        // outcome yet.
+        private int temporaryChampion = 2;
+        private int champion = 2;
+        private bool celebratingVictory = false;
+        private System.Diagnostics.Stopwatch victoryTimer = new System.Diagnostics.Stopwatch();
+        private bool showWinnerText = false;
+        private System.Windows.Threading.DispatcherTimer winnerTextTimer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
+        private List<Rect> winnerTextRects = new List<Rect>();
+        private int winnerTextFrameToDisplay = 0;
+        private bool screenShaking = false;
+        private System.Windows.Threading.DispatcherTimer screenShakeTimer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromMilliseconds(33) };
+        private int screenShakeStartRange;
+        private int screenShakeEndRange;
+        private Storyboard ShowVersusStoryboard = new Storyboard();
+        private Storyboard HideVersusStoryboard = new Storyboard();
+        private Storyboard RematchStartStoryboard = new Storyboard();
+        private Storyboard RematchEndStoryboard = new Storyboard();
+        private Storyboard ShowFrontEndStoryboard = new Storyboard();
+        private Storyboard ScreensaverStartStoryboard = new Storyboard();
+        private Storyboard ScreensaverEndStoryboard = new Storyboard();
+
+        // Shutdown sequence: Haggar, the fuse and the knife
+        private bool shutdown = false;
+        private bool shutdownSequenceActivated = false;
+        private bool haggarInDanger = false;
+        private bool canThrowKnife = false;
+        private Storyboard shutdownStoryboard = new Storyboard();
+        private Storyboard regularlyScheduledProgrammingStoryboard = new Storyboard();
+        private Storyboard staticAfterExplosionStoryboard = new Storyboard();
+        private Storyboard KnifeStoryboard = new Storyboard();
+        private List<ImageBrush> haggarAnimationFrames = new List<ImageBrush>();
+        private int haggarFrameToDisplay = 0;
+        private int haggerSpeed = 0;
+        private List<Rect> igniteRects = new List<Rect>();
+        private int igniteFrameToDisplay = 0;
+        private BitmapImage igniteImage;
+        private BitmapImage knifeImage;
+        private double knifeHeight;
+        private double knifeTableOffset;
+        private List<System.Windows.Point> fusePoints = new List<System.Windows.Point>();
+        private int fuseFrameToDisplay = 0;
+        private System.Windows.Point fuseCollisionOffset = new System.Windows.Point(0, 0);
+        private System.Diagnostics.Stopwatch fuseTimer = System.Diagnostics.Stopwatch.StartNew();
+        private ImageBrush[] staticBrushes = new ImageBrush[2];
+        // Viewbox and viewport value that ImageLoading takes as "none".
+        private Rect nullRect = Rect.Empty;
+
+        // Sounds
+        private ISoundSource georgeScreamSource;
+        private ISoundSource georgeCrashSource;
+        private ISoundSource georgeVictorySource;
+        private ISoundSource rtypeVictorySource;
+        private ISoundSource fightSource;
+        private ISoundSource georgeSwingSource;
+        private ISoundSource challengerSource;
+        private ISoundSource versusSource;
+        private ISoundSource cursorSource;
+        private ISoundSource selectGameSoundSource;
+        private ISoundSource backSoundSource;
+        private ISoundSource selectCategorySoundSource;
+        private ISoundSource rampageSlipSource;
+        private ISoundSource warpSource;
+        private ISoundSource punchSource;
+        private ISoundSource lightPunchSource;
+        private ISoundSource bustedSource;
+        private ISoundSource explosionSource;
+        private ISoundSource laserSource;
+        private ISoundSource fuseSoundSource;
+        private ISoundSource knifeSoundSource;
+        private ISoundSource backgroundSource;
+        private ISoundSource guileMusicSource;
+        private ISoundSource guileFastMusicSource;
+        private ISound backgroundMusicInstance;
+        private ISound guileMusicInstance;
+        private ISound guileFastMusicInstance;
+        private ISound georgeVictorySoundInstance;
+        private ISound rtypeVictorySoundInstance;
+        private ISound challengerSoundInstance;
+        private ISound versusSoundInstance;
+        private ISound fightSoundInstance;
+        private ISound fuseSoundInstance;
+        private int currentCategoryIndex = 0;
+        private System.Diagnostics.Process gameProcess = null;
+        // The main menu's choice: RESTART restarts the machine after the explosion, SHUTDOWN powers it off.
+        private bool restartAfterShutdown = false;
+        // Snapshot flicker during the screensaver: the index shown and the time since the last change.
+        private int snapShotFlickerIndex = 0;
+        private System.Diagnostics.Stopwatch snapShotFlickerTimer = System.Diagnostics.Stopwatch.StartNew();
+        // The screen shake's ticks so far; random shake offsets and building crack sounds.
+        private int screenShakeTicks = 0;
+        private Random sceneRandom = new Random();
+        #endregion
+
         /**
          * Unified method that parses the polled values from current
          * connected device - XBOX360 controllers - on RawInput calls.
@@ -892,6 +1288,65 @@ namespace FenbeFen
             SecondDigitImage.Viewbox = numberRects[0];
         }
 
+        /// <summary>
+        /// "laser": George burns where he hangs, then falls (flaming_Completed); any other reason
+        /// ("suicide" at time over, with a slip, or "building" when it comes down) lets him fall.
+        /// In a round the first fighter down starts the decision, which waits 100 ms for the other.
+        /// </summary>
+        private void destroyGeorge(string reason)
+        {
+            if (roundInProgress && !decidingWinner)
+            {
+                decidingWinner = true;
+                decisionTimer.Start();
+            }
+            if (reason == "laser")
+            {
+                georgeState = rampageState.burning;
+                GeorgeClimbingStoryBoard.Pause();
+                engine.Play2D(georgeScreamSource, false, false, false);
+                Canvas.SetTop(RampageMonsterFlameRectangle, Canvas.GetTop(RampageMonsterRectangle));
+                RampageMonsterFlameRectangle.Visibility = Visibility.Visible;
+                flamingStoryboard.Begin(this, true);
+            }
+            else
+            {
+                georgeState = rampageState.falling;
+                engine.Play2D(reason == "suicide" ? rampageSlipSource : georgeScreamSource, false, false, false);
+                GeorgeFallingStoryBoard.Begin();
+            }
+        }
+
+        /// <summary>
+        /// The ship stops where it is and blows up through the plasma frames; animateAttractScene
+        /// sets rtypeDestroyed once they have played.
+        /// </summary>
+        private void destroyRtype()
+        {
+            if (roundInProgress && !decidingWinner)
+            {
+                decidingWinner = true;
+                decisionTimer.Start();
+            }
+            rtypeShipState = rtypeState.dead;
+            rtypeCurrentFrame = 11;
+            rtypeFrameToDisplay = -1;
+            RtypeFlyingStoryboard.Pause();
+            engine.Play2D(explosionSource, false, false, false);
+        }
+
+        private void playVictoryDitty()
+        {
+            if (temporaryChampion == 0)
+            {
+                georgeVictorySoundInstance = engine.Play2D(georgeVictorySource, false, false, false);
+            }
+            else
+            {
+                rtypeVictorySoundInstance = engine.Play2D(rtypeVictorySource, false, false, false);
+            }
+        }
+
         private void roundCountdown()
         {
             //If at least 800 milliseconds have elapsed
@@ -1157,5 +1612,389 @@ namespace FenbeFen
             }
 
         }
+    
+
+        #region Start, Input and Loop
+        private const int WM_INPUT = 0x00FF;
+        private const int FAPPCOMMAND_MASK = 0xF000;
+        private const uint RIDEV_INPUTSINK = 0x00000100;
+        private const uint RIDI_DEVICENAME = 0x20000007;
+
+        [DllImport("user32.dll")]
+        private static extern uint GetRawInputData(IntPtr hRawInput, uint uiCommand, IntPtr pData, ref uint pcbSize, uint cbSizeHeader);
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool RegisterRawInputDevices(RAWINPUTDEVICE[] pRawInputDevices, uint uiNumDevices, uint cbSize);
+
+        [DllImport("user32.dll")]
+        private static extern uint GetRawInputDeviceList([Out] RAWINPUTDEVICELIST[] pRawInputDeviceList, ref uint puiNumDevices, uint cbSize);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern uint GetRawInputDeviceInfo(IntPtr hDevice, uint uiCommand, System.Text.StringBuilder pData, ref uint pcbSize);
+
+        public MainWindow()
+        {
+            InitializeComponent();
+
+            path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            engine = new ISoundEngine();
+            System.Xml.XmlDocument configDocument = new System.Xml.XmlDocument();
+            configDocument.Load(path + "\\config.xml");
+            configNode = configDocument.DocumentElement;
+
+            foreach (string seat in new string[] { "RAMPAGE_", "RTYPE_" })
+            {
+                foreach (string action in new string[] { "NEXT_ITEM", "PREVIOUS_ITEM", "NEXT_PAGE", "PREVIOUS_PAGE", "SELECT", "BACK", "MENU", "START" })
+                {
+                    frontendInputs.Add(seat + action, new frontendKeyState(false, false, false));
+                }
+            }
+
+            configResolutionX = SystemParameters.PrimaryScreenWidth;
+            configResolutionY = SystemParameters.PrimaryScreenHeight;
+            readConfigFile();
+
+            // The window takes the configured resolution; rotation and letterbox apply to its content.
+            if (!displayWindowsBorder)
+            {
+                WindowStyle = WindowStyle.None;
+                ResizeMode = ResizeMode.NoResize;
+            }
+            Left = 0;
+            Top = 0;
+            Width = configResolutionX;
+            Height = configResolutionY;
+            width = configResolutionX;
+            height = configResolutionY;
+            if (screenRotation == 90 || screenRotation == 270)
+            {
+                width = configResolutionY;
+                height = configResolutionX;
+            }
+            FrameworkElement view = (FrameworkElement)Content;
+            view.Width = width;
+            view.Height = height;
+            view.LayoutTransform = new RotateTransform(screenRotation);
+            if (letterbox)
+            {
+                WindowState = WindowState.Maximized;
+                view.HorizontalAlignment = HorizontalAlignment.Center;
+                view.VerticalAlignment = VerticalAlignment.Center;
+            }
+            if (hideMouseCursor)
+            {
+                Cursor = System.Windows.Input.Cursors.None;
+            }
+
+            resolutionXMultiplier = width / (portraitModeIndex == 1 ? 1080.0 : 1920.0);
+            textMultiplier = resolutionXMultiplier;
+
+            initializeSounds();
+            provisionSky();
+            provisionNumbers();
+            provisionRtype();
+            provisionRampageMonsters();
+            provisionFighters();
+            provisionBuildings();
+            provisionLaser();
+            provisionWinnerText();
+            provisionKnockOut();
+            provisionPlasma();
+            setResolutionSpecificDimensions();
+            provisionFightStoryboards();
+            provisionClouds();
+            provisionHaggar();
+            provisionVideo();
+            provisionShutdownSequence();
+            provisionScreenSaver();
+            provisionFighterBlood();
+            addGameListTextBlocks();
+            RenderTimeBasedOnCalculation(false);
+            animateSky();
+            chooseRampageCharacter(false);
+            spawnRampageMonster(true);
+            respawnBuilding();
+
+            Loaded += new RoutedEventHandler(window_Loaded);
+        }
+
+        private async void window_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (mouseCursorTrapped)
+            {
+                Forms.Cursor.Clip = new System.Drawing.Rectangle((int)Left, (int)Top, (int)ActualWidth, (int)ActualHeight);
+            }
+            provisionSecondaryWindows();
+            populateCategories();
+
+            // The default category is the one whose title is defaultcategory, else the first.
+            currentCategoryIndex = Math.Max(0, Array.IndexOf(categories, defaultCategory));
+            awaitingAsync = true;
+            await asyncPopulateGamesList(path + "\\" + categoryLists[currentCategoryIndex]);
+            renderGameList(false);
+
+            timeCodeTimer.Tick += new EventHandler(timeCodeTimer_Tick);
+            timeCodeTimer.Start();
+            if (screenSaverTimeInMinutes >= 1)
+            {
+                screenSaverTimer.Start();
+            }
+            CompositionTarget.Rendering += new EventHandler(frontendLoop);
+        }
+
+        private void timeCodeTimer_Tick(object sender, EventArgs e)
+        {
+            calculateTime(true);
+        }
+
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            IntPtr handle = new WindowInteropHelper(this).Handle;
+            HwndSource.FromHwnd(handle).AddHook(new HwndSourceHook(windowMessageHook));
+
+            // Keyboards, mice, pads and joysticks; with globalinputs they reach the window when it is not in front.
+            uint flags = globalInputs ? RIDEV_INPUTSINK : 0;
+            RAWINPUTDEVICE[] devices = new RAWINPUTDEVICE[4];
+            ushort[] usages = { 6, 2, 5, 4 };
+            for (int i = 0; i < devices.Length; i++)
+            {
+                devices[i].usUsagePage = 1;
+                devices[i].usUsage = usages[i];
+                devices[i].dwFlags = flags;
+                devices[i].hwndTarget = handle;
+            }
+            RegisterRawInputDevices(devices, (uint)devices.Length, (uint)Marshal.SizeOf(typeof(RAWINPUTDEVICE)));
+        }
+
+        private IntPtr windowMessageHook(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            ProcessMessage(Forms.Message.Create(hwnd, msg, wParam, lParam));
+            return IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Fills keyboardDictionary, mouseDevices and xInputDevices from the inputs element. A keyboard or
+        /// mouse element without a name maps every raw device of its kind.
+        /// </summary>
+        private void provisionRawInputs(System.Xml.XmlNode config)
+        {
+            foreach (System.Xml.XmlNode device in config["inputs"].ChildNodes)
+            {
+                if (device.NodeType != System.Xml.XmlNodeType.Element)
+                {
+                    continue;
+                }
+                System.Xml.XmlAttribute name = device.Attributes["name"];
+                switch (device.Name)
+                {
+                    case "keyboard":
+                        Dictionary<ushort, string> keys = new Dictionary<ushort, string>();
+                        foreach (System.Xml.XmlNode key in device.SelectNodes("key"))
+                        {
+                            keys[Convert.ToUInt16(key.Attributes["vkey"].Value)] = key.Attributes["action"].Value;
+                        }
+                        foreach (IntPtr handle in getRawInputDevices(1, name))
+                        {
+                            keyboardDictionary[handle] = keys;
+                        }
+                        break;
+                    case "mouse":
+                        Dictionary<string, string> buttons = readButtonMap(device);
+                        foreach (IntPtr handle in getRawInputDevices(0, name))
+                        {
+                            mouseDevices[handle] = buttons;
+                        }
+                        break;
+                    case "xinput":
+                        PlayerIndex player = (PlayerIndex)Enum.Parse(typeof(PlayerIndex), device.Attributes["player"].Value);
+                        xInputDevices[player] = readButtonMap(device);
+                        break;
+                }
+            }
+        }
+
+        private static Dictionary<string, string> readButtonMap(System.Xml.XmlNode device)
+        {
+            Dictionary<string, string> buttons = new Dictionary<string, string>();
+            foreach (System.Xml.XmlNode button in device.SelectNodes("button"))
+            {
+                buttons[button.Attributes["input"].Value] = button.Attributes["action"].Value;
+            }
+            return buttons;
+        }
+
+        /// <summary>
+        /// The handles of the raw devices of one type (0 mouse, 1 keyboard) whose name matches, or all of
+        /// them when no name is given.
+        /// </summary>
+        private static List<IntPtr> getRawInputDevices(uint type, System.Xml.XmlAttribute name)
+        {
+            List<IntPtr> handles = new List<IntPtr>();
+            uint count = 0;
+            uint size = (uint)Marshal.SizeOf(typeof(RAWINPUTDEVICELIST));
+            GetRawInputDeviceList(null, ref count, size);
+            RAWINPUTDEVICELIST[] list = new RAWINPUTDEVICELIST[count];
+            GetRawInputDeviceList(list, ref count, size);
+            foreach (RAWINPUTDEVICELIST device in list)
+            {
+                if (device.dwType != type)
+                {
+                    continue;
+                }
+                if (name != null)
+                {
+                    uint length = 0;
+                    GetRawInputDeviceInfo(device.hDevice, RIDI_DEVICENAME, null, ref length);
+                    System.Text.StringBuilder deviceName = new System.Text.StringBuilder((int)length);
+                    GetRawInputDeviceInfo(device.hDevice, RIDI_DEVICENAME, deviceName, ref length);
+                    if (!String.Equals(deviceName.ToString(), name.Value, StringComparison.OrdinalIgnoreCase))
+                    {
+                        continue;
+                    }
+                }
+                handles.Add(device.hDevice);
+            }
+            return handles;
+        }
+
+        private static bool getKeyboardInputState(ushort virtualKey, ushort flags)
+        {
+            // RI_KEY_BREAK marks a key release.
+            return (flags & 0x01) == 0;
+        }
+
+        /// <summary>
+        /// true presses and holds the action, false lets it go, and null (mouse move, wheel) is a press
+        /// that ends at once. The loop clears what is no longer held after each frame.
+        /// </summary>
+        private void processFrontendAction(string action, bool? state)
+        {
+            frontendKeyState keyState;
+            if (!frontendInputs.TryGetValue(action, out keyState))
+            {
+                return;
+            }
+            if (state == false)
+            {
+                keyState.isPressed = false;
+                return;
+            }
+            if (!keyState.isPressed)
+            {
+                keyState.isRepeating = false;
+            }
+            keyState.wasPressed = true;
+            keyState.isPressed = state == true;
+        }
+
+        private bool actionStarted(string action)
+        {
+            frontendKeyState keyState = frontendInputs[action];
+            return keyState.wasPressed && !keyState.isRepeating;
+        }
+
+        private bool anyActionStarted()
+        {
+            return frontendInputs.Values.Any(keyState => keyState.wasPressed && !keyState.isRepeating);
+        }
+
+        private void releaseAllInputs()
+        {
+            foreach (frontendKeyState keyState in frontendInputs.Values)
+            {
+                keyState.isPressed = false;
+                keyState.wasPressed = false;
+                keyState.isRepeating = false;
+            }
+        }
+
+        private void frontendLoop(object sender, EventArgs e)
+        {
+            bool inputsLive = !awaitingAsync &&
+                !(launchInputDelayTimer.IsRunning && launchInputDelayTimer.ElapsedMilliseconds < launchInputDelay);
+            bool menuPressed = actionStarted("RAMPAGE_MENU") || actionStarted("RTYPE_MENU");
+            if (itsGoTime)
+            {
+                manageRunningGame();
+            }
+            else if (!inputsLive)
+            {
+                releaseAllInputs();
+            }
+            else if (shutdownSequenceActivated || haggarInDanger || shutdown)
+            {
+                if (anyActionStarted())
+                {
+                    interruptShutDownSequence();
+                }
+                manageShutdownSequence();
+            }
+            else if (menuOpen)
+            {
+                if (menuPressed)
+                {
+                    toggleMenu();
+                }
+                else
+                {
+                    manageMainMenu();
+                }
+            }
+            else if (screenSaver)
+            {
+                manageScreenSaver();
+            }
+            else if (manageFight())
+            {
+                if (menuPressed)
+                {
+                    toggleMenu();
+                }
+            }
+            else
+            {
+                if (menuPressed)
+                {
+                    toggleMenu();
+                }
+                else
+                {
+                    manageGameList();
+                    manageListSelection();
+                    manageChallenger();
+                    if (screenSaverTimeInMinutes >= 1)
+                    {
+                        calculateScreenSaver();
+                    }
+                }
+                manageVideo();
+            }
+
+            if (!pausedBySystem)
+            {
+                animateAttractScene();
+            }
+
+            if (!new string[] { "NEXT_ITEM", "PREVIOUS_ITEM", "NEXT_PAGE", "PREVIOUS_PAGE" }
+                .Any(move => frontendInputs["RAMPAGE_" + move].wasPressed || frontendInputs["RTYPE_" + move].wasPressed))
+            {
+                timeToChange = defaultTimeToChange;
+            }
+
+            foreach (frontendKeyState keyState in frontendInputs.Values)
+            {
+                if (keyState.isPressed)
+                {
+                    keyState.isRepeating = true;
+                }
+                else
+                {
+                    keyState.wasPressed = false;
+                    keyState.isRepeating = false;
+                }
+            }
+        }
+        #endregion
     }
 }
