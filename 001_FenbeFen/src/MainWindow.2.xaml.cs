@@ -680,6 +680,7 @@ namespace FenbeFen
             if (!celebratingVictory && !shutdownSequenceActivated && !roundInProgress && !challengerIntroRunning && temporaryChampion != -1 && temporaryChampion != -2)
             {
                 GameList.Visibility = Visibility.Visible;
+                if (!freeForAll) { PressStartRectangle.Visibility = Visibility.Visible; }
             }
 
             if (music && roundInProgress)

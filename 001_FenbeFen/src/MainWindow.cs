@@ -312,6 +312,9 @@ namespace FenbeFen
             videoFadeOutStoryboard.Children.Add(fadeOut);
             videoFadeOutStoryboard.Completed += new EventHandler(videoFadeOutStoryboard_Completed);
 
+            // The video follows the stretch setting like the snapshots.
+            VideoElement.Stretch = stretch ? Stretch.Fill : Stretch.Uniform;
+
             VideoElement.MediaOpened += new RoutedEventHandler(VideoElement_MediaOpened);
             VideoElement.MediaEnded += new RoutedEventHandler(VideoElement_MediaEnded);
 
@@ -513,7 +516,7 @@ namespace FenbeFen
                     gameProcess = null;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A program that can't be started is skipped, so the frontend still resumes.
                 gameProcess = null;
@@ -530,7 +533,7 @@ namespace FenbeFen
                     {
                         process.Kill();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // The game ended on its own meanwhile.
                     }
@@ -1425,7 +1428,6 @@ namespace FenbeFen
         {
             celebratingVictory = false;
             resumeFrontend();
-            PressStartRectangle.Visibility = Visibility.Visible;
             ShowFrontEndStoryboard.Begin();
         }
         void resetFighters()

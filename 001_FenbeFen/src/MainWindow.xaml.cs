@@ -1032,6 +1032,11 @@ namespace FenbeFen
             }
 
             gameBrush.ImageSource = bitmapImage;
+            // With stretch a snapshot fills the 4:3 screen; without, it keeps its own ratio.
+            if (!stretch && displayType == string.Empty)
+            {
+                gameBrush.Stretch = Stretch.Uniform;
+            }
 
             RenderOptions.SetCachingHint(gameBrush, CachingHint.Cache);
 
@@ -1681,6 +1686,10 @@ namespace FenbeFen
                 view.HorizontalAlignment = HorizontalAlignment.Center;
                 view.VerticalAlignment = VerticalAlignment.Center;
             }
+            if (freeForAll)
+            {
+                PressStartRectangle.Visibility = Visibility.Hidden;
+            }
             if (hideMouseCursor)
             {
                 Cursor = System.Windows.Input.Cursors.None;
@@ -1922,14 +1931,6 @@ namespace FenbeFen
             {
                 releaseAllInputs();
             }
-            else if (shutdownSequenceActivated || haggarInDanger || shutdown)
-            {
-                if (anyActionStarted())
-                {
-                    interruptShutDownSequence();
-                }
-                manageShutdownSequence();
-            }
             else if (menuOpen)
             {
                 if (menuPressed)
@@ -1941,16 +1942,25 @@ namespace FenbeFen
                     manageMainMenu();
                 }
             }
-            else if (screenSaver)
-            {
-                manageScreenSaver();
-            }
             else if (manageFight())
             {
+                // A shutdown chosen during a fight waits for it to end (startShutdown).
                 if (menuPressed)
                 {
                     toggleMenu();
                 }
+            }
+            else if (shutdownSequenceActivated || haggarInDanger || shutdown)
+            {
+                if (anyActionStarted())
+                {
+                    interruptShutDownSequence();
+                }
+                manageShutdownSequence();
+            }
+            else if (screenSaver)
+            {
+                manageScreenSaver();
             }
             else
             {
