@@ -1059,7 +1059,8 @@ namespace FenbeFen
         }
         void playTruckedBuildingSound()
         {
-            // The building sounds keep no source field and are played by name.
+            // The windows bust; the building sounds keep no source field and are played by name.
+            engine.Play2D(bustedSource, false, false, false);
             engine.Play2D(engine.GetSoundSource(sceneRandom.Next(2) == 0 ? "buildingcrack1" : "buildingcrack2"), false, false, false);
         }
         /// <summary>
@@ -1180,6 +1181,10 @@ namespace FenbeFen
             makeCrowdFlee();
             versusSoundInstance = null;
             challengerSoundInstance = engine.Play2D(challengerSource, false, false, false);
+            if (music)
+            {
+                backgroundMusicInstance = engine.Play2D(backgroundSource, true, false, false);
+            }
             ShowVersusStoryboard.Begin();
         }
         /// <summary>
@@ -1197,6 +1202,7 @@ namespace FenbeFen
             if (buildingBlocks.All(block => (int)block.GetValue(TagProperty) >= 5) && (fightOn || georgeState == rampageState.climbing))
             {
                 engine.Play2D(engine.GetSoundSource("buildingcrumble"), false, false, false);
+                engine.Play2D(engine.GetSoundSource("buildingexplosion"), false, false, false);
                 if (fightOn)
                 {
                     respawnBuilding();
@@ -1386,6 +1392,11 @@ namespace FenbeFen
         {
             // FIGHT: the fighters start afresh behind the versus screen.
             challengerIntroRunning = false;
+            if (backgroundMusicInstance != null)
+            {
+                backgroundMusicInstance.Stop();
+                backgroundMusicInstance = null;
+            }
             resetFighters();
             fightSoundInstance = engine.Play2D(fightSource, false, false, false);
             HideVersusStoryboard.Begin();

@@ -1699,6 +1699,11 @@ namespace FenbeFen
             textMultiplier = resolutionXMultiplier;
 
             initializeSounds();
+            PressStartRectangle.Fill = BigBlue.ImageLoading.loadImageBrush("pressstart" + streetFighterEdition + ".png", TileMode.None, AlignmentX.Center, AlignmentY.Center,
+                nullRect, BrushMappingMode.Absolute, nullRect, BrushMappingMode.Absolute, true, integerMultiplier);
+            // Shown wherever an entry has no art of its own.
+            versusThumbnailImage = BigBlue.ImageLoading.loadImageBrush("versusthumbnail.png", TileMode.None, AlignmentX.Center, AlignmentY.Center,
+                nullRect, BrushMappingMode.Absolute, nullRect, BrushMappingMode.Absolute, true, integerMultiplier);
             provisionSky();
             provisionNumbers();
             provisionRtype();
