@@ -1910,7 +1910,7 @@ namespace FenbeFen
 
         private bool anyActionStarted()
         {
-            return frontendInputs.Values.Any(keyState => keyState.wasPressed && !keyState.isRepeating);
+            return frontendInputs.Keys.Any(actionStarted);
         }
 
         private void releaseAllInputs()
