@@ -139,11 +139,6 @@ namespace FenbeFen
             georgeState = rampageState.dead;
             engine.Play2D(georgeCrashSource, false, false, false);
             shakeScreen();
-            // startShutdown holds the shutdown while George falls.
-            if (shutdownSequenceActivated)
-            {
-                shutdownStoryboard.Resume();
-            }
         }
 
         /// <summary>
@@ -1048,8 +1043,8 @@ namespace FenbeFen
 
         /// <summary>
         /// The knife has landed and cuts the fuse, unless the bomb went off while it fell. The
-        /// sequence ends, the frontend comes back under static and the secondary displays stop
-        /// shaking.
+        /// frontend comes back under static, which ends the sequence, and the secondary displays
+        /// stop shaking.
         /// </summary>
         private void knifeAnimation_Completed(object sender, EventArgs e)
         {
@@ -1058,7 +1053,6 @@ namespace FenbeFen
                 return;
             }
             this.engine.Play2D(this.knifeSoundSource, false, false, false);
-            this.shutdownSequenceActivated = false;
             this.haggarInDanger = false;
             if (this.fuseSoundInstance != null)
             {
@@ -1166,11 +1160,17 @@ namespace FenbeFen
         }
 
         /// <summary>
-        /// The frontend is back: the list shows again and the video carries on.
+        /// The frontend is back: the sequence ends, the list and PRESS START show again and the
+        /// video carries on.
         /// </summary>
         private void regularlyScheduledProgrammingStoryboard_Completed(object sender, EventArgs e)
         {
+            this.shutdownSequenceActivated = false;
             this.GameList.Visibility = Visibility.Visible;
+            if (!this.freeForAll)
+            {
+                this.PressStartRectangle.Visibility = Visibility.Visible;
+            }
             this.resumeVideo();
         }
 
@@ -1215,13 +1215,14 @@ namespace FenbeFen
         }
 
         /// <summary>
-        /// After the snapshot flicker, the selected entry's art is shown again.
+        /// After the snapshot flicker, the selected entry's art and its preview are shown again.
         /// </summary>
         private void ScreensaverEndStoryboard_Completed(object sender, EventArgs e)
         {
             if (this.snapshotFlicker)
             {
                 this.renderGameList(false);
+                this.Video.Visibility = Visibility.Visible;
             }
         }
 

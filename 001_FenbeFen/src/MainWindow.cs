@@ -98,8 +98,7 @@ namespace FenbeFen
             // Inputs are released first so that no held button reaches a game while the shutdown
             // runs.
             releaseAllInputs();//if we don't do this here the game will send a final button sequence to the game and throw up the launch the game;
-            rtypeDropWarp();
-            // Running storyboards are stopped before shutdownStoryboard is begun again lower down,
+            // Running storyboards are stopped before frontendLoop begins shutdownStoryboard again,
             // so restarting it always plays from the start.
             shutdownStoryboard.Stop();
             regularlyScheduledProgrammingStoryboard.Stop();
@@ -110,7 +109,6 @@ namespace FenbeFen
             // The knife is parked one knife height above the top edge so it is off screen until it
             // is thrown again.
             Canvas.SetTop(KnifeRectangle, -knifeHeight);
-            HaggarCanvas.Visibility = Visibility.Visible;
             haggarFrameToDisplay = 0;
             haggerSpeed = 0;
             fuseFrameToDisplay = 0;
@@ -121,36 +119,28 @@ namespace FenbeFen
 
             if (marqueeDisplay)
             {
-                // A new handler is added on every call, so calling startShutdown twice would make
-                // each secondary window animate twice per tick.
+                // Detached first, so a shutdown chosen again while one is pending adds no second
+                // handler.
+                marqueeWindow.damndAnimationTimer.Tick -= new EventHandler(marqueeWindow.animateSecondaryDisplay);
                 marqueeWindow.damndAnimationTimer.Tick += new EventHandler(marqueeWindow.animateSecondaryDisplay);
                 marqueeWindow.damndAnimationTimer.Start();
             }
 
             if (flyerDisplay)
             {
+                flyerWindow.damndAnimationTimer.Tick -= new EventHandler(flyerWindow.animateSecondaryDisplay);
                 flyerWindow.damndAnimationTimer.Tick += new EventHandler(flyerWindow.animateSecondaryDisplay);
                 flyerWindow.damndAnimationTimer.Start();
             }
 
             if (instructionDisplay)
             {
+                instructionWindow.damndAnimationTimer.Tick -= new EventHandler(instructionWindow.animateSecondaryDisplay);
                 instructionWindow.damndAnimationTimer.Tick += new EventHandler(instructionWindow.animateSecondaryDisplay);
                 instructionWindow.damndAnimationTimer.Start();
             }
 
             toggleMenu();
-
-            // The storyboard is begun and then paused at once if a fight or climb scene is still
-            // mid-animation. Whatever ends those scenes is expected to resume it, so the shutdown
-            // waits for them to finish.
-            shutdownStoryboard.Begin();
-            // Outside free-for-all, a falling or burning george also holds the shutdown.
-            if (challengerIntroRunning || showWinnerText || decidingWinner || waitingForDeathAnimations || celebratingVictory || ((!freeForAll && (georgeState == rampageState.falling || georgeState == rampageState.burning))))
-            {
-                shutdownStoryboard.Pause();
-            }
-
         }
         void rtypeDropWarp()
         {
@@ -175,20 +165,23 @@ namespace FenbeFen
         }
         void manageScreenSaver()
         {
-            // With snapshotflicker on, the snapshot shown steps through the games list about once a
-            // second; ScreensaverEndStoryboard's Completed handler puts the selected one back.
-            if (snapshotFlicker && totalGames > -1 && snapShotFlickerTimer.ElapsedMilliseconds > 1000)
+            // With snapshotflicker on, the snapshot shown steps through the list that is showing
+            // about once a second, with the paused video hidden from over it;
+            // ScreensaverEndStoryboard's Completed handler puts the selected entry back.
+            if (snapshotFlicker && totalList > -1 && snapShotFlickerTimer.ElapsedMilliseconds > 1000)
             {
                 snapShotFlickerTimer.Restart();
-                snapShotFlickerIndex = snapShotFlickerIndex < totalGames ? snapShotFlickerIndex + 1 : 0;
-                if (snapShots[snapShotFlickerIndex] == null)
+                snapShotFlickerIndex = snapShotFlickerIndex < totalList ? snapShotFlickerIndex + 1 : 0;
+                ImageBrush snapShot = categorySelection ? categoryThumbnails[snapShotFlickerIndex] : snapShots[snapShotFlickerIndex];
+                if (snapShot == null)
                 {
                     SnapShotRectangle.Fill = versusThumbnailImage;
                 }
                 else
                 {
-                    SnapShotRectangle.Fill = snapShots[snapShotFlickerIndex];
+                    SnapShotRectangle.Fill = snapShot;
                 }
+                Video.Visibility = Visibility.Hidden;
             }
         }
         void provisionSecondaryWindows()
@@ -1070,6 +1063,11 @@ namespace FenbeFen
         /// </summary>
         bool manageFight()
         {
+            // The versus voice starts as NEW CHALLENGER ends, at 2.5 s of the intro's own time.
+            if (challengerIntroRunning && versusSoundInstance == null && ShowVersusStoryboard.GetCurrentTime() >= TimeSpan.FromSeconds(2.5))
+            {
+                versusSoundInstance = engine.Play2D(versusSource, false, false, false);
+            }
             if (challengerIntroRunning && (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT")) && interruptVersusScreen())
             {
                 ShowVersusStoryboard.SkipToFill();
@@ -1079,6 +1077,13 @@ namespace FenbeFen
                 if (!decidingWinner)
                 {
                     roundCountdown();
+                    // Under 15 the count goes on to 00, blue for the second half of each step.
+                    if (roundDuration < 15)
+                    {
+                        blueNumbers = roundTimer.ElapsedMilliseconds >= 400;
+                        FirstDigitImage.Viewbox = (blueNumbers ? altNumberRects : numberRects)[currentDigitOne];
+                        SecondDigitImage.Viewbox = (blueNumbers ? altNumberRects : numberRects)[currentDigitTwo];
+                    }
                 }
                 if (actionStarted("RAMPAGE_SELECT") && georgeState == rampageState.climbing)
                 {
@@ -1171,6 +1176,8 @@ namespace FenbeFen
             {
                 chooseRampageCharacter(true);
             }
+            // A draw or double KO leaves champion as it was, so it counts for one fight only.
+            champion = 2;
             decisionMade = false;
             challengerJoined = true;
             challengerIntroRunning = true;
@@ -1344,7 +1351,6 @@ namespace FenbeFen
             {
                 challengerFlash.KeyFrames.Add(new DiscreteDoubleKeyFrame(i % 2 == 0 && i < 10 ? 1 : 0, KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(250 * i))));
             }
-            challengerFlash.Completed += new EventHandler(challengerFlash_Completed);
             addOpacityAnimation(ShowVersusStoryboard, challengerFlash, NewChallengerText);
             DoubleAnimation versusIn = new DoubleAnimation(0, 1, new Duration(TimeSpan.FromSeconds(0.5)));
             versusIn.BeginTime = TimeSpan.FromSeconds(2.5);
@@ -1384,10 +1390,6 @@ namespace FenbeFen
             Storyboard.SetTargetProperty(animation, new PropertyPath(UIElement.OpacityProperty));
             storyboard.Children.Add(animation);
         }
-        void challengerFlash_Completed(object sender, EventArgs e)
-        {
-            versusSoundInstance = engine.Play2D(versusSource, false, false, false);
-        }
         void ShowVersusStoryboard_Completed(object sender, EventArgs e)
         {
             // FIGHT: the fighters start afresh behind the versus screen.
@@ -1409,7 +1411,8 @@ namespace FenbeFen
             // the scene is resumed here.
             resumeFrontend();
             roundDuration = 99;
-            FirstDigitImage.Viewbox = (blueNumbers ? altNumberRects : numberRects)[9];
+            blueNumbers = false;
+            FirstDigitImage.Viewbox = numberRects[9];
             SecondDigitImage.Viewbox = FirstDigitImage.Viewbox;
             KOCountdown.Opacity = 1;
             roundTimer.Restart();

@@ -813,6 +813,7 @@ namespace FenbeFen
                     resumeFrontend();
                 }
                 screenSaver = false;
+                ignoreHeldInputs();
                 ScreensaverEndStoryboard.Begin();
             }
         }
@@ -1894,11 +1895,13 @@ namespace FenbeFen
                 keyState.isPressed = false;
                 return;
             }
+            // Only a new press counts: a key's repeats, or a pad's reports, while it is held
+            // leave wasPressed as it is, so a press that ignoreHeldInputs dropped stays dropped.
             if (!keyState.isPressed)
             {
                 keyState.isRepeating = false;
+                keyState.wasPressed = true;
             }
-            keyState.wasPressed = true;
             keyState.isPressed = state == true;
         }
 
@@ -1923,6 +1926,18 @@ namespace FenbeFen
             }
         }
 
+        /// <summary>
+        /// Drops every press made so far: one that is still held acts no more until it is let go
+        /// and pressed again.
+        /// </summary>
+        private void ignoreHeldInputs()
+        {
+            foreach (frontendKeyState keyState in frontendInputs.Values)
+            {
+                keyState.wasPressed = false;
+            }
+        }
+
         private void frontendLoop(object sender, EventArgs e)
         {
             bool inputsLive = !awaitingAsync &&
@@ -1934,7 +1949,9 @@ namespace FenbeFen
             }
             else if (!inputsLive)
             {
-                releaseAllInputs();
+                // The list shows meanwhile, so its preview goes on.
+                ignoreHeldInputs();
+                manageVideo();
             }
             else if (menuOpen)
             {
@@ -1949,7 +1966,7 @@ namespace FenbeFen
             }
             else if (manageFight())
             {
-                // A shutdown chosen during a fight waits for it to end (startShutdown).
+                // A shutdown chosen during a fight waits for it to end.
                 if (menuPressed)
                 {
                     toggleMenu();
@@ -1957,6 +1974,14 @@ namespace FenbeFen
             }
             else if (shutdownSequenceActivated || haggarInDanger || shutdown)
             {
+                // A chosen shutdown begins once no fight and, outside free-for-all, no falling or
+                // burning george holds it, so that nothing of it covers them.
+                if (!(bool)DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated
+                    && (freeForAll || (georgeState != rampageState.falling && georgeState != rampageState.burning)))
+                {
+                    rtypeDropWarp();
+                    shutdownStoryboard.Begin();
+                }
                 if (anyActionStarted())
                 {
                     interruptShutDownSequence();
