@@ -1974,10 +1974,11 @@ namespace FenbeFen
             }
             else if (shutdownSequenceActivated || haggarInDanger || shutdown)
             {
-                // A chosen shutdown begins once no fight and, outside free-for-all, no falling or
-                // burning george holds it, so that nothing of it covers them.
-                if (!(bool)DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated
-                    && (freeForAll || (georgeState != rampageState.falling && georgeState != rampageState.burning)))
+                // A chosen shutdown begins once the fight above is over and nothing here holds it,
+                // so that nothing of it covers them. Outside free-for-all, a falling or burning
+                // george also holds it.
+                bool held = challengerIntroRunning || showWinnerText || decidingWinner || waitingForDeathAnimations || celebratingVictory || ((!freeForAll && (georgeState == rampageState.falling || georgeState == rampageState.burning)));
+                if (!held && !(bool)DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated)
                 {
                     rtypeDropWarp();
                     shutdownStoryboard.Begin();
