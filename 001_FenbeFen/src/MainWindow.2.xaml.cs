@@ -68,11 +68,15 @@ namespace FenbeFen
                     postBinaries = new string[gamesArrayLength];
                     postArgs = new string[gamesArrayLength];
 
+                    // Until the loop ends, the list holds the games read so far, and the file is
+                    // read again when it is next asked for.
+                    totalGames = -1;
+                    gamesListFile = null;
                     for (int i = 0; i < gamesArrayLength; i++)
                     {
                         // title, exe, dir, args and the pre and post elements are read without a
-                        // null check. A game missing any of them throws, and the whole load stops
-                        // at that game.
+                        // null check. A game missing any of them throws, and the list ends before
+                        // that game.
                         titles[i] = gamesArray[i].Element("title").Value;
                         var thumbnailElem = gamesArray[i].Element("thumbnail");
                         if (thumbnailElem != null)
@@ -146,7 +150,7 @@ namespace FenbeFen
                         postBinaries[i] = cleanUpPath(gamesArray[i].Element("postexe").Value);
                         postDirectories[i] = cleanUpPath(gamesArray[i].Element("postdir").Value);
                         postArgs[i] = gamesArray[i].Element("postargs").Value;
-
+                        totalGames = i;
                     }
                     // totalGames holds the last valid index, not the count: 12 games give 11, and
                     // an empty list gives -1.
@@ -159,6 +163,12 @@ namespace FenbeFen
             }
             catch (Exception e)
             {
+                // A failed load shows the games read before the failure, paged as such a list.
+                totalList = totalGames;
+                if (defaultItemsToPage > totalGames + 1)
+                {
+                    currentItemsToPage = 1;
+                }
             }
             // This is cleared on every exit path, including after a swallowed exception. Any code
             // waiting on this flag is released even when the load fails partway and leaves the
@@ -585,9 +595,9 @@ namespace FenbeFen
                     }
                     if ((categorySelection == false && videoUrls != null) || (categorySelection == true && categoryVideoUrls != null))
                     {
-                        // && binds tighter than ||, so each array is indexed only when its
-                        // selection mode is active.
-                        if (videoUrls[selectedGameIndex] != null && !categorySelection || categoryVideoUrls[selectedGameIndex] != null && categorySelection)
+                        // && binds tighter than || and stops at a false mode test, so each array is
+                        // indexed only when its selection mode is active.
+                        if (!categorySelection && videoUrls[selectedGameIndex] != null || categorySelection && categoryVideoUrls[selectedGameIndex] != null)
                         {
                             // Effects are designed to get the video to set to Play so I don't think the other checks here matter
                             VideoElement.Play();

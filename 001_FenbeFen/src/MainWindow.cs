@@ -408,7 +408,8 @@ namespace FenbeFen
         {
             scaleSelectedTitle();
 
-            if (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT"))
+            // An empty list has nothing to open or launch.
+            if (totalList > -1 && (actionStarted("RAMPAGE_SELECT") || actionStarted("RTYPE_SELECT")))
             {
                 if (categorySelection)
                 {

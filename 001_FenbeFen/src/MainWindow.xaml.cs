@@ -969,8 +969,8 @@ namespace FenbeFen
 
         private void calculateScreenSaver()
         {
-            // The elapsed milliseconds are compared straight against screenSaverTimeInMinutes with
-            // no unit conversion.
+            // screenSaverTimeInMinutes already holds milliseconds: readConfigFile multiplies the
+            // setting by 60000.
             if (screenSaverTimer.ElapsedMilliseconds > screenSaverTimeInMinutes)
             {
                 pauseFrontend();
@@ -1535,7 +1535,7 @@ namespace FenbeFen
             {
                 // A missing or malformed categories.xml, or a category with no title, list or
                 // thumbnail element, throws and is swallowed below. The arrays may then already be
-                // replaced and only partly filled.
+                // replaced and only partly filled, and the categories read before it are listed.
                 var categoryElements = XDocument
                .Load(this.path + "\\categories.xml")
                .Root
@@ -1606,6 +1606,7 @@ namespace FenbeFen
                             }
                         }
                     }
+                    this.totalCategories = i;
                 }
                 // totalCategories holds the last valid index, not the count, so it is -1 when the
                 // file has no categories.
@@ -2001,7 +2002,11 @@ namespace FenbeFen
                 }
                 else
                 {
-                    manageGameList();
+                    // An empty list has nothing to move to.
+                    if (totalList > -1)
+                    {
+                        manageGameList();
+                    }
                     manageListSelection();
                     manageChallenger();
                     if (screenSaverTimeInMinutes >= 1)
