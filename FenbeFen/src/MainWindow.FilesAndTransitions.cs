@@ -308,9 +308,9 @@ namespace FenbeFen
             // Reads the designated volume level of the attract mode video manifestations
             try
             {
-                wmpVolume = Convert.ToDouble(configNode["videovolume"].InnerText);
+                videoVolume = Convert.ToDouble(configNode["videovolume"].InnerText);
                 // The configured level is only stored here. Playback starts at minimumVolume and
-                // fades up to it. The catch also starts muted but keeps the previous wmpVolume.
+                // fades up to it. The catch also starts muted but keeps the previous videoVolume.
                 VideoElement.Volume = minimumVolume; // consistent start with muted volume. fades into proper volume level
             }
             catch (Exception wmpEx)
@@ -337,7 +337,7 @@ namespace FenbeFen
             }
 
             // Reads the time into GameFred that should elapse before the program displays the screen saver
-            try { screenSaverTimeInMinutes = Convert.ToDouble(configNode["screensavertime"].InnerText) * 60000; }
+            try { screenSaverTimeInMilliseconds = Convert.ToDouble(configNode["screensavertime"].InnerText) * 60000; }
             catch (Exception ssEx)
             {
             }

@@ -23,7 +23,7 @@ namespace FenbeFen
         {
             UIElementCollection gameSet = GameList.Children;
             int position = start;
-            int startPosition = start;
+            int lowerPosition = start;
             TextBlock textBlock;
             // Slots above the middle are filled from the middle upward, each one entry earlier
             // than the slot below it.
@@ -70,21 +70,21 @@ namespace FenbeFen
                 j < numberOfListItems;
                 j++ ) {
 
-                startPosition++;
+                lowerPosition++;
 
                 textBlock = ( TextBlock ) gameSet[j];
-                if ( startPosition >= 0 && startPosition <= totalList ) {
+                if ( lowerPosition >= 0 && lowerPosition <= totalList ) {
                     if ( categorySelection ) {
-                        textBlock.Text = categories[ startPosition ];
+                        textBlock.Text = categories[ lowerPosition ];
                     } else {
-                        textBlock.Text = titles[ startPosition ];
+                        textBlock.Text = titles[ lowerPosition ];
                     }
-                } else if ( startPosition > totalList && totalList >= menuHalfWayPoint ) {
-                    startPosition = 0;
+                } else if ( lowerPosition > totalList && totalList >= menuHalfWayPoint ) {
+                    lowerPosition = 0;
                     if ( categorySelection ) {
-                        textBlock.Text = categories[ startPosition ];
+                        textBlock.Text = categories[ lowerPosition ];
                     } else {
-                        textBlock.Text = titles[ startPosition ];
+                        textBlock.Text = titles[ lowerPosition ];
                     }
                 } else {
                     textBlock.Text = String.Empty;
@@ -171,15 +171,15 @@ namespace FenbeFen
 
                 finalListRender( selectedGameIndex );
 
-                // The menu sound plays only after the first render, because gameListDirty is still
-                // false then. The first draw is therefore silent, and later ones sound only when
-                // smartUpdate is set.
-                if ( gameListDirty && smartUpdate ) {
+                // The menu sound plays only after the first render, because gameListRendered is
+                // still false then. The first draw is therefore silent, and later ones sound only
+                // when smartUpdate is set.
+                if ( gameListRendered && smartUpdate ) {
                     playMenuSound();
                 }
 
-                if ( !gameListDirty ) {
-                    gameListDirty = true;
+                if ( !gameListRendered ) {
+                    gameListRendered = true;
                 }
             } else {
 
@@ -384,9 +384,9 @@ namespace FenbeFen
                 fightersAnimationFrames.Add( frames );
             }
             
-            BitmapImage day_fighters = BigBlue.ImageLoading.loadImage( "fighters.png", integerMultiplier );
-            BitmapImage sunset_fighters = BigBlue.ImageLoading.loadImage( "fighters_sunset.png", integerMultiplier );
-            BitmapImage night_fighters = BigBlue.ImageLoading.loadImage( "fighters_night.png", integerMultiplier );
+            BitmapImage dayFighters = BigBlue.ImageLoading.loadImage( "fighters.png", integerMultiplier );
+            BitmapImage sunsetFighters = BigBlue.ImageLoading.loadImage( "fighters_sunset.png", integerMultiplier );
+            BitmapImage nightFighters = BigBlue.ImageLoading.loadImage( "fighters_night.png", integerMultiplier );
             
             // The rows are 694 high with a 4 pixel gap (step 698). Frame 5 reuses row 3, so the
             // loop plays 0,1,2,3,4,3.
@@ -399,15 +399,15 @@ namespace FenbeFen
 
             foreach ( Rect rect in fighterRects ) {
                 fightersAnimationFrames[ 0 ].Add( BigBlue.ImageLoading.loadAnimationFrame(
-                                                        day_fighters , rect ,
+                                                        dayFighters , rect ,
                                                         BrushMappingMode.Absolute , TileMode.None ,
                                                         AlignmentX.Left , AlignmentY.Top , integerMultiplier ) );
                 fightersAnimationFrames[ 1 ].Add( BigBlue.ImageLoading.loadAnimationFrame(
-                                                        sunset_fighters , rect , BrushMappingMode.Absolute ,
+                                                        sunsetFighters , rect , BrushMappingMode.Absolute ,
                                                         TileMode.None , AlignmentX.Left , AlignmentY.Top ,
                                                         integerMultiplier ) );
                 fightersAnimationFrames[ 2 ].Add( BigBlue.ImageLoading.loadAnimationFrame(
-                                                       night_fighters , rect , BrushMappingMode.Absolute ,
+                                                       nightFighters , rect , BrushMappingMode.Absolute ,
                                                        TileMode.None , AlignmentX.Left , AlignmentY.Top ,
                                                        integerMultiplier ) );
             }

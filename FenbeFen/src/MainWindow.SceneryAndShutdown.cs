@@ -38,7 +38,7 @@ namespace FenbeFen
 
             // Each frame is a 152x144 cell on a 154 by 146 grid (2-pixel gaps), with every figure
             // doubled. For example, column 2 of row 1 starts at (616, 292).
-            List<Rect> rectsBattering = new List<Rect>(11);
+            List<Rect> monsterFrameRects = new List<Rect>(11);
 
             //Flaming Rects
             flamingRects.Add(new Rect(0.0, 0.0, 152.0 * 2, 144.0 * 2));
@@ -47,18 +47,18 @@ namespace FenbeFen
 
             // List order is frame order, not sheet order. The second row is taken as columns 1, 2,
             // 0, 3, and there are twelve frames in all.
-            rectsBattering.Add(new Rect(0.0, 0.0, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(154.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(308.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(462.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(154.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(308.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(0.0, 146.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(462.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(0.0, 292.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(154.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(308.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
-            rectsBattering.Add(new Rect(462.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(0.0, 0.0, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(154.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(308.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(462.0 * 2, 0.0, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(154.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(308.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(0.0, 146.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(462.0 * 2, 146.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(0.0, 292.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(154.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(308.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
+            monsterFrameRects.Add(new Rect(462.0 * 2, 292.0 * 2, 152.0 * 2, 144.0 * 2));
 
 
             //first level: the character, second level: the time of day, third level: the animation frames
@@ -66,33 +66,33 @@ namespace FenbeFen
             {
                 // i is the character (0 george, 1 lizzie, 2 ralph), matching
                 // rampageCharacterChoice; j is the time code.
-                List<List<ImageBrush>> brushesPerSong = new List<List<ImageBrush>>(2);
+                List<List<ImageBrush>> framesPerTimeCode = new List<List<ImageBrush>>(2);
                 for (int j = 0; j < 3; j++)
                 {
                     List<ImageBrush> brushes = new List<ImageBrush>(11);
-                    foreach (Rect rectBattering in rectsBattering)
+                    foreach (Rect frameRect in monsterFrameRects)
                     {
                         switch (i)
                         {
                             case 0:
-                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersGeorge[j], rectBattering, BrushMappingMode.Absolute, TileMode.None,
+                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersGeorge[j], frameRect, BrushMappingMode.Absolute, TileMode.None,
                                                                           AlignmentX.Left, AlignmentY.Top, this.integerMultiplier));
                                 break;
                             case 1:
-                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersLizzie[j], rectBattering, BrushMappingMode.Absolute, TileMode.None,
+                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersLizzie[j], frameRect, BrushMappingMode.Absolute, TileMode.None,
                                                                           AlignmentX.Left, AlignmentY.Top, this.integerMultiplier));
                                 break;
                             case 2:
-                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersRalph[j], rectBattering, BrushMappingMode.Absolute, TileMode.None,
+                                brushes.Add(ImageLoading.loadAnimationFrame(spriteSheetRampageMonstersRalph[j], frameRect, BrushMappingMode.Absolute, TileMode.None,
                                                                           AlignmentX.Left, AlignmentY.Top, this.integerMultiplier));
                                 break;
                             default:
                                 break;
                         }
                     }
-                    brushesPerSong.Add(brushes);
+                    framesPerTimeCode.Add(brushes);
                 }
-                rampageMonsterAnimationFrames.Add(brushesPerSong);
+                rampageMonsterAnimationFrames.Add(framesPerTimeCode);
             }
 
             provisionRampageBurningAnimation();
@@ -282,14 +282,14 @@ namespace FenbeFen
         }
 
         /// <summary>
-        /// When random is true the choice steps 0, 1, 2 and wraps back to 0. In free-for-all mode
-        /// only the index changes; the portrait and name are left as they were.
+        /// When nextCharacter is true the choice steps 0, 1, 2 and wraps back to 0. In free-for-all
+        /// mode only the index changes; the portrait and name are left as they were.
         /// </summary>
-        private void chooseRampageCharacter(bool random)
+        private void chooseRampageCharacter(bool nextCharacter)
         {
             try
             {
-                if (random)
+                if (nextCharacter)
                 {
                     if (this.rampageCharacterChoice == 2)
                     {
@@ -814,9 +814,9 @@ namespace FenbeFen
             // Example at multiplier 1 with four items: 330 wide, 4 * 84 = 336 high, centred on
             // 1920x1080 at left 795, top 372.
             double menuTotalHeight = menuHeight * menuItemsLength;
-            double gradientHeight = 16.0 * resolutionXMultiplier;
-            double sideMargin = 10.0 * resolutionXMultiplier;
-            Thickness textMenuMargin = new Thickness(sideMargin, gradientHeight, sideMargin, gradientHeight);
+            double verticalPadding = 16.0 * resolutionXMultiplier;
+            double sidePadding = 10.0 * resolutionXMultiplier;
+            Thickness menuTextPadding = new Thickness(sidePadding, verticalPadding, sidePadding, verticalPadding);
 
             this.MainMenu.Width = menuWidth;
             this.MainMenu.Height = menuTotalHeight;
@@ -832,7 +832,7 @@ namespace FenbeFen
                 menuTextBlock.Height = menuHeight;
                 // Padding of 16 top and bottom and 10 on the sides leaves 52 of the 84-pixel row
                 // for 48-point text at multiplier 1.
-                menuTextBlock.Padding = textMenuMargin;
+                menuTextBlock.Padding = menuTextPadding;
                 menuTextBlock.FontSize = menuFontSize;
                 menuTextBlock.Text = menuItems[i];
                 menuTextBlock.FontFamily = new FontFamily("Helvetica");
@@ -850,7 +850,7 @@ namespace FenbeFen
         {
             // Heights also scale by resolutionXMultiplier, so sprites keep their aspect ratio.
             this.bushHeight = 188.0 * 2.0 * resolutionXMultiplier;
-            double spriteSheetWidth = this.width * 2.0;
+            double skyGradientWidth = this.width * 2.0;
             double sg1Height = 35.0 * resolutionXMultiplier;
             double sg2Height = 30.0 * resolutionXMultiplier;
             double sg3Height = 25.0 * resolutionXMultiplier;
@@ -888,13 +888,13 @@ namespace FenbeFen
             Canvas.SetTop(this.SkyBackground5, skyLayerHalfThreeHeight - sg4Height);
 
             // Gradient strips are twice the window width.
-            this.SkyGradient1.Width = spriteSheetWidth;
+            this.SkyGradient1.Width = skyGradientWidth;
             this.SkyGradient1.Height = sg1Height;
-            this.SkyGradient2.Width = spriteSheetWidth;
+            this.SkyGradient2.Width = skyGradientWidth;
             this.SkyGradient2.Height = sg2Height;
-            this.SkyGradient3.Width = spriteSheetWidth;
+            this.SkyGradient3.Width = skyGradientWidth;
             this.SkyGradient3.Height = sg3Height;
-            this.SkyGradient4.Width = spriteSheetWidth;
+            this.SkyGradient4.Width = skyGradientWidth;
             this.SkyGradient4.Height = sg4Height;
 
             // Each gradient strip sits with its bottom edge on a band boundary, rounded up to a
@@ -1006,15 +1006,15 @@ namespace FenbeFen
         {
             if (this.haggarInDanger)
             {
-                this.haggerSpeed = this.haggerSpeed + 1;
-                if (this.haggerSpeed % 3 == 0)
+                this.haggarTicks = this.haggarTicks + 1;
+                if (this.haggarTicks % 3 == 0)
                 {
                     this.igniteFrameToDisplay = (this.igniteFrameToDisplay + 1) % this.igniteRects.Count;
                     this.IgniteImage.Viewbox = this.igniteRects[this.igniteFrameToDisplay];
                 }
-                if (this.haggerSpeed >= 6)
+                if (this.haggarTicks >= 6)
                 {
-                    this.haggerSpeed = 0;
+                    this.haggarTicks = 0;
                     this.haggarFrameToDisplay = (this.haggarFrameToDisplay + 1) % this.haggarAnimationFrames.Count;
                     this.HaggarRectangle.Fill = this.haggarAnimationFrames[this.haggarFrameToDisplay];
                 }

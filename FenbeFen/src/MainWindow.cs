@@ -40,16 +40,16 @@ namespace FenbeFen
             // totalMenuItems + 1 TextBlock children.
             for (int s = 0; s <= totalMenuItems; s++)
             {
-                TextBlock selectedItem = (TextBlock)MainMenu.Children[s];
+                TextBlock menuItem = (TextBlock)MainMenu.Children[s];
 
                 if (s == selectedMenuIndex)
                 {
-                    selectedItem.Foreground = yellowBrush;
+                    menuItem.Foreground = yellowBrush;
 
                 }
                 else
                 {
-                    selectedItem.Foreground = whiteBrush;
+                    menuItem.Foreground = whiteBrush;
                 }
             }
 
@@ -110,7 +110,7 @@ namespace FenbeFen
             // is thrown again.
             Canvas.SetTop(KnifeRectangle, -knifeHeight);
             haggarFrameToDisplay = 0;
-            haggerSpeed = 0;
+            haggarTicks = 0;
             fuseFrameToDisplay = 0;
             igniteFrameToDisplay = 0;
             IgniteRectangle.Opacity = 1;
@@ -374,8 +374,8 @@ namespace FenbeFen
         }
         void AdjustVideoVolume()
         {
-            // The volume follows the fades: minimumVolume while hidden, wmpVolume when fully shown.
-            VideoElement.Volume = minimumVolume + (wmpVolume - minimumVolume) * Video.Opacity;
+            // The volume follows the fades: minimumVolume while hidden, videoVolume when fully shown.
+            VideoElement.Volume = minimumVolume + (videoVolume - minimumVolume) * Video.Opacity;
         }
         void manageGameList()
         {
@@ -483,7 +483,7 @@ namespace FenbeFen
             itsGoTime = false;
             launchInputDelayTimer.Restart();
             // The screensaver's idle time counts from the game's end.
-            if (screenSaverTimeInMinutes >= 1)
+            if (screenSaverTimeInMilliseconds >= 1)
             {
                 screenSaverTimer.Restart();
             }
@@ -550,22 +550,22 @@ namespace FenbeFen
         }
         void calculateGame(int change)
         {
-            int calculation = selectedGameIndex + change;
-            if (calculation > totalList)
+            int newIndex = selectedGameIndex + change;
+            if (newIndex > totalList)
             {
                 // Wraps past the end back to the start: with totalList 9 (ten items, 0..9), index
                 // 8 plus 3 gives 11, and 11 - 9 - 1 = 2. Only one wrap is handled, so a change
                 // larger than the list length can still leave the index out of range.
-                calculation = calculation - (totalList) - 1;
+                newIndex = newIndex - (totalList) - 1;
             }
-            else if (calculation < 0)
+            else if (newIndex < 0)
             {
 
                 // Wraps below zero to the end: with totalList 9, index 1 minus 3 gives -2, and 9 +
                 // (-2) + 1 = 8.
-                calculation = totalList + calculation + 1;
+                newIndex = totalList + newIndex + 1;
             }
-            selectedGameIndex = calculation;
+            selectedGameIndex = newIndex;
 
             if (renderGameListCheck())
                 renderGameList(true);
@@ -599,27 +599,27 @@ namespace FenbeFen
                 building.SetValue(TagProperty, 0);
                 // Blocks are stacked from the top of their canvas at equal chunkHeight steps, in
                 // list order. The debris for a block at index i shares that block's top.
-                double b = chunkHeight * i;
-                Canvas.SetTop(building, b);
+                double blockTop = chunkHeight * i;
+                Canvas.SetTop(building, blockTop);
 
                 building.Fill = buildingBlockAnimationFrames[timeCode][0];
 
 
-                Rectangle buildingDebri = buildingDebris[i];
-                buildingDebri.Fill = buildingDebrisAnimationFrames[timeCode][0];
+                Rectangle debris = buildingDebris[i];
+                debris.Fill = buildingDebrisAnimationFrames[timeCode][0];
                 // Decal tag 0 lies outside the 2 to 5 range that animateBuildingChunkDecal acts
                 // on, so cleared decals stay blank.
                 buildingBlockDecals[i].Fill = null;
 
                 buildingBlockDecals[i].SetValue(TagProperty, 0);
 
-                buildingDebri.SetValue(TagProperty, 0);
+                debris.SetValue(TagProperty, 0);
 
 
-                buildingDebri.Visibility = Visibility.Hidden;
+                debris.Visibility = Visibility.Hidden;
 
 
-                Canvas.SetTop(buildingDebri, b);
+                Canvas.SetTop(debris, blockTop);
 
 
                 i++;
@@ -647,12 +647,12 @@ namespace FenbeFen
             Blood4.Height = bloodHeight;
             // Start x is the left edge of FightersRectangle measured from its right anchor, moved
             // 82 scaled units back in.
-            double startx = width - (FightersRectangle.Width + Canvas.GetRight(FightersRectangle) - 82 * resolutionXMultiplier);
-            double endx = 392 * resolutionXMultiplier;
+            double startX = width - (FightersRectangle.Width + Canvas.GetRight(FightersRectangle) - 82 * resolutionXMultiplier);
+            double startY = 392 * resolutionXMultiplier;
 
-            double starty =
+            double fightersHeight =
                 FightersRectangle.Height;
-            double endy = ForegroundObjects.Height + 2;
+            double endY = ForegroundObjects.Height + 2;
             MatrixTransform bloodOneTransform = new MatrixTransform();
             Blood.RenderTransform = bloodOneTransform;
             // Each name must be unique in this window's name scope, and Storyboard.SetTargetName
@@ -669,32 +669,32 @@ namespace FenbeFen
             PathFigure pFigure = new PathFigure();
             // All four paths share a start point and first control point. They differ only in
             // their later points, which spread the four drops further across and lower down.
-            pFigure.StartPoint = new Point(startx, endx);
+            pFigure.StartPoint = new Point(startX, startY);
             PolyBezierSegment pBezierSegment = new PolyBezierSegment();
-            pBezierSegment.Points.Add(new Point(startx - 16 * resolutionXMultiplier, starty * 0.5331412103746398));
-            pBezierSegment.Points.Add(new Point(width * 0.1640625, starty * 0.0720461095100865));
-            pBezierSegment.Points.Add(new Point(width * 0.0703125, endy));
+            pBezierSegment.Points.Add(new Point(startX - 16 * resolutionXMultiplier, fightersHeight * 0.5331412103746398));
+            pBezierSegment.Points.Add(new Point(width * 0.1640625, fightersHeight * 0.0720461095100865));
+            pBezierSegment.Points.Add(new Point(width * 0.0703125, endY));
 
             pFigure.Segments.Add(pBezierSegment);
             pFigure.Freeze();
             bloodPath.Figures.Add(pFigure);
             bloodPath.Freeze();
 
-            MatrixAnimationUsingPath moveAnination = new MatrixAnimationUsingPath();
-            moveAnination.PathGeometry = bloodPath;
+            MatrixAnimationUsingPath moveAnimation = new MatrixAnimationUsingPath();
+            moveAnimation.PathGeometry = bloodPath;
             // The blood and its paths are frozen after setup, so they cannot be changed later;
             // only new instances can replace them.
-            moveAnination.Duration = TimeSpan.FromSeconds(.3);
+            moveAnimation.Duration = TimeSpan.FromSeconds(.3);
             // DoesRotateWithTangent turns the sprite to follow the curve's direction as it
             // travels.
-            moveAnination.DoesRotateWithTangent = true;
-            Storyboard.SetTargetName(moveAnination, "Blood1MatrixTransform");
-            Storyboard.SetTargetProperty(moveAnination, new PropertyPath(MatrixTransform.MatrixProperty));
-            moveAnination.Freeze();
+            moveAnimation.DoesRotateWithTangent = true;
+            Storyboard.SetTargetName(moveAnimation, "Blood1MatrixTransform");
+            Storyboard.SetTargetProperty(moveAnimation, new PropertyPath(MatrixTransform.MatrixProperty));
+            moveAnimation.Freeze();
 
             blood1Storyboard = new Storyboard();
 
-            blood1Storyboard.Children.Add(moveAnination);
+            blood1Storyboard.Children.Add(moveAnimation);
             blood1Storyboard.Freeze();
 
             MatrixTransform bloodTwoTransform = new MatrixTransform();
@@ -708,27 +708,27 @@ namespace FenbeFen
             // its MatrixTransform property.
             PathGeometry bloodPath2 = new PathGeometry();
             PathFigure pFigure2 = new PathFigure();
-            pFigure2.StartPoint = new Point(startx, endx);
+            pFigure2.StartPoint = new Point(startX, startY);
 
             PolyBezierSegment pBezierSegment2 = new PolyBezierSegment();
-            pBezierSegment2.Points.Add(new Point(startx - 16 * resolutionXMultiplier, starty * 0.5331412103746398));
-            pBezierSegment2.Points.Add(new Point(width * 0.1953125, starty * 0.100864553314121));
-            pBezierSegment2.Points.Add(new Point(width * 0.109375, endy));
+            pBezierSegment2.Points.Add(new Point(startX - 16 * resolutionXMultiplier, fightersHeight * 0.5331412103746398));
+            pBezierSegment2.Points.Add(new Point(width * 0.1953125, fightersHeight * 0.100864553314121));
+            pBezierSegment2.Points.Add(new Point(width * 0.109375, endY));
             pFigure2.Segments.Add(pBezierSegment2);
             pFigure2.Freeze();
             bloodPath2.Figures.Add(pFigure2);
             bloodPath2.Freeze();
 
-            MatrixAnimationUsingPath moveAnination2 = new MatrixAnimationUsingPath();
-            moveAnination2.PathGeometry = bloodPath2;
-            moveAnination2.Duration = TimeSpan.FromSeconds(.3);
-            moveAnination2.DoesRotateWithTangent = true;
-            Storyboard.SetTargetName(moveAnination2, "blood2MatrixTransform");//renderTransform inside our storyboard;
-            Storyboard.SetTargetProperty(moveAnination2, new PropertyPath(MatrixTransform.MatrixProperty));
-            moveAnination2.Freeze();
+            MatrixAnimationUsingPath moveAnimation2 = new MatrixAnimationUsingPath();
+            moveAnimation2.PathGeometry = bloodPath2;
+            moveAnimation2.Duration = TimeSpan.FromSeconds(.3);
+            moveAnimation2.DoesRotateWithTangent = true;
+            Storyboard.SetTargetName(moveAnimation2, "blood2MatrixTransform");//renderTransform inside our storyboard;
+            Storyboard.SetTargetProperty(moveAnimation2, new PropertyPath(MatrixTransform.MatrixProperty));
+            moveAnimation2.Freeze();
             blood2Storyboard = new Storyboard();
 
-            blood2Storyboard.Children.Add(moveAnination2);
+            blood2Storyboard.Children.Add(moveAnimation2);
             blood2Storyboard.Freeze();
 
 
@@ -743,27 +743,27 @@ namespace FenbeFen
             // its MatrixTransform property.
             PathGeometry bloodPath3 = new PathGeometry();
             PathFigure pFigure3 = new PathFigure();
-            pFigure3.StartPoint = new Point(startx, endx);
+            pFigure3.StartPoint = new Point(startX, startY);
 
             PolyBezierSegment pBezierSegment3 = new PolyBezierSegment();
-            pBezierSegment3.Points.Add(new Point(startx - 16 * resolutionXMultiplier, starty * 0.5331412103746398));
-            pBezierSegment3.Points.Add(new Point(width * 0.2265625, starty * 0.1296829971181556));
-            pBezierSegment3.Points.Add(new Point(width * 0.1484375, endy));
+            pBezierSegment3.Points.Add(new Point(startX - 16 * resolutionXMultiplier, fightersHeight * 0.5331412103746398));
+            pBezierSegment3.Points.Add(new Point(width * 0.2265625, fightersHeight * 0.1296829971181556));
+            pBezierSegment3.Points.Add(new Point(width * 0.1484375, endY));
             pFigure3.Segments.Add(pBezierSegment3);
             pFigure3.Freeze();
             bloodPath3.Figures.Add(pFigure3);
             bloodPath3.Freeze();
 
-            MatrixAnimationUsingPath moveAnination3 = new MatrixAnimationUsingPath();
-            moveAnination3.PathGeometry = bloodPath3;
-            moveAnination3.Duration = TimeSpan.FromSeconds(.3);
-            moveAnination3.DoesRotateWithTangent = true;
-            Storyboard.SetTargetName(moveAnination3, "blood3MatrixTransform");//renderTransform inside our storyboard;
-            Storyboard.SetTargetProperty(moveAnination3, new PropertyPath(MatrixTransform.MatrixProperty));
-            moveAnination3.Freeze();
+            MatrixAnimationUsingPath moveAnimation3 = new MatrixAnimationUsingPath();
+            moveAnimation3.PathGeometry = bloodPath3;
+            moveAnimation3.Duration = TimeSpan.FromSeconds(.3);
+            moveAnimation3.DoesRotateWithTangent = true;
+            Storyboard.SetTargetName(moveAnimation3, "blood3MatrixTransform");//renderTransform inside our storyboard;
+            Storyboard.SetTargetProperty(moveAnimation3, new PropertyPath(MatrixTransform.MatrixProperty));
+            moveAnimation3.Freeze();
             blood3Storyboard = new Storyboard();
 
-            blood3Storyboard.Children.Add(moveAnination3);
+            blood3Storyboard.Children.Add(moveAnimation3);
             blood3Storyboard.Freeze();
 
 
@@ -779,27 +779,27 @@ namespace FenbeFen
             // its MatrixTransform property.
             PathGeometry bloodPath4 = new PathGeometry();
             PathFigure pFigure4 = new PathFigure();
-            pFigure4.StartPoint = new Point(startx, endx);
+            pFigure4.StartPoint = new Point(startX, startY);
 
             PolyBezierSegment pBezierSegment4 = new PolyBezierSegment();
-            pBezierSegment4.Points.Add(new Point(startx - 16 * resolutionXMultiplier, starty * 0.5331412103746398));
-            pBezierSegment4.Points.Add(new Point(width * 0.2578125, starty * 0.1585014409221902));
-            pBezierSegment4.Points.Add(new Point(width * 0.1875, endy));
+            pBezierSegment4.Points.Add(new Point(startX - 16 * resolutionXMultiplier, fightersHeight * 0.5331412103746398));
+            pBezierSegment4.Points.Add(new Point(width * 0.2578125, fightersHeight * 0.1585014409221902));
+            pBezierSegment4.Points.Add(new Point(width * 0.1875, endY));
             pFigure4.Segments.Add(pBezierSegment4);
             pFigure4.Freeze();
             bloodPath4.Figures.Add(pFigure4);
             bloodPath4.Freeze();
 
-            MatrixAnimationUsingPath moveAnination4 = new MatrixAnimationUsingPath();
-            moveAnination4.PathGeometry = bloodPath4;
-            moveAnination4.Duration = TimeSpan.FromSeconds(.3);
-            moveAnination4.DoesRotateWithTangent = true;
-            Storyboard.SetTargetName(moveAnination4, "blood4MatrixTransform");//renderTransform inside our storyboard;
-            Storyboard.SetTargetProperty(moveAnination4, new PropertyPath(MatrixTransform.MatrixProperty));
-            moveAnination4.Freeze();
+            MatrixAnimationUsingPath moveAnimation4 = new MatrixAnimationUsingPath();
+            moveAnimation4.PathGeometry = bloodPath4;
+            moveAnimation4.Duration = TimeSpan.FromSeconds(.3);
+            moveAnimation4.DoesRotateWithTangent = true;
+            Storyboard.SetTargetName(moveAnimation4, "blood4MatrixTransform");//renderTransform inside our storyboard;
+            Storyboard.SetTargetProperty(moveAnimation4, new PropertyPath(MatrixTransform.MatrixProperty));
+            moveAnimation4.Freeze();
             blood4Storyboard = new Storyboard();
 
-            blood4Storyboard.Children.Add(moveAnination4);
+            blood4Storyboard.Children.Add(moveAnimation4);
             blood4Storyboard.Freeze();
         }
         void rtypeShootLaser()
@@ -853,12 +853,12 @@ namespace FenbeFen
 
             // Spectators earlier in the list get higher Z-indexes, counting down from 110, so
             // earlier tiles draw in front of later ones.
-            int i = 110;
+            int zIndex = 110;
 
-            foreach (Rectangle video in spectatorTiles)
+            foreach (Rectangle spectator in spectatorTiles)
             {
-                Panel.SetZIndex(video, i);
-                i--;
+                Panel.SetZIndex(spectator, zIndex);
+                zIndex--;
 
                 Storyboard bounceStoryboard = new Storyboard();
 
@@ -874,7 +874,7 @@ namespace FenbeFen
                 hop.Duration = new Duration(TimeSpan.FromSeconds(1));
                 hop.AutoReverse = true;
                 hop.RepeatBehavior = RepeatBehavior.Forever;
-                Storyboard.SetTarget(hop, video);//the target is actually the elemnt=t generated in code.;
+                Storyboard.SetTarget(hop, spectator);//the target is actually the elemnt=t generated in code.;
                 Storyboard.SetTargetProperty(hop, new PropertyPath("(Canvas.Bottom)"));
                 hop.Freeze();
 
@@ -883,7 +883,7 @@ namespace FenbeFen
                 bounceStoryboard.Begin();
                 Storyboard fleeStoryboard = new Storyboard();
                 DoubleAnimation flee = new DoubleAnimation();
-                double currentPosition = Canvas.GetRight(video);
+                double currentPosition = Canvas.GetRight(spectator);
                 flee.From = currentPosition;
                 // Tiles on the right half (a small Canvas.Right value) run off the right side. The
                 // others run off the left. Either target is well beyond the 480-unit tile
@@ -901,7 +901,7 @@ namespace FenbeFen
                 flee.SpeedRatio = 1;
                 flee.Duration = new Duration(TimeSpan.FromSeconds(7));
                 flee.AutoReverse = false;
-                Storyboard.SetTarget(flee, video);//the target is actually the elemnt=t generated in code.;
+                Storyboard.SetTarget(flee, spectator);//the target is actually the elemnt=t generated in code.;
                 Storyboard.SetTargetProperty(flee, new PropertyPath("(Canvas.Right)"));
                 flee.Freeze();
 
@@ -914,27 +914,27 @@ namespace FenbeFen
         }
         void georgePunchBuilding()
         {
-            Rect brick;
-            double george2Top;
-            double george2Bottom;
-            bool soundSkip;
+            Rect fistBox;
+            double fistTop;
+            double fistBottom;
+            bool playPunchSound;
 
             if (climbingUp)
             {
-                george2Top = Canvas.GetTop(George2CollisionBox);
-                double height = George2CollisionBox.Height;
-                george2Bottom = george2Top + height;
-                brick = new Rect(Canvas.GetLeft(George2CollisionBox), george2Top, George2CollisionBox.Width, height);
+                fistTop = Canvas.GetTop(George2CollisionBox);
+                double fistHeight = George2CollisionBox.Height;
+                fistBottom = fistTop + fistHeight;
+                fistBox = new Rect(Canvas.GetLeft(George2CollisionBox), fistTop, George2CollisionBox.Width, fistHeight);
             }
             else
             {
-                george2Top = Canvas.GetTop(George3CollisionBox);
-                double height = George3CollisionBox.Height;
-                george2Bottom = george2Top + height;
-                brick = new Rect(Canvas.GetLeft(George3CollisionBox), george2Top, George3CollisionBox.Width, height);
+                fistTop = Canvas.GetTop(George3CollisionBox);
+                double fistHeight = George3CollisionBox.Height;
+                fistBottom = fistTop + fistHeight;
+                fistBox = new Rect(Canvas.GetLeft(George3CollisionBox), fistTop, George3CollisionBox.Width, fistHeight);
 
             }
-            soundSkip = true;
+            playPunchSound = true;
 
             // A block advances in stages: tag 0 becomes 1 (cracked) on the first hit. A second hit
             // fully inside a block at tag 1 picks a random frame from 5 to 14 and starts its
@@ -950,10 +950,10 @@ namespace FenbeFen
                 double blockHeight = building.Height;
                 double blockBottom = blockTop + blockHeight;
                 Rect block = new Rect(Canvas.GetLeft(building), Canvas.GetTop(building), building.Width, building.Height);
-                if (brick.IntersectsWith(block))
+                if (fistBox.IntersectsWith(block))
                 {
 
-                    if (hit == 1 && george2Top >= blockTop && george2Bottom <= blockBottom)
+                    if (hit == 1 && fistTop >= blockTop && fistBottom <= blockBottom)
                     {
                         playTruckedBuildingSound();
                         Rectangle debris = buildingDebris[i];
@@ -967,12 +967,12 @@ namespace FenbeFen
                         building.SetValue(TagProperty, randomAnimPosition);
                         buildingBlocks[i].Fill = buildingBlockAnimationFrames[timeCode][randomAnimPosition];
                         debrisStoryboards[i].Begin();
-                        soundSkip = false;
+                        playPunchSound = false;
 
                     }
                     else
                     {
-                        soundSkip = true;
+                        playPunchSound = true;
                         if (hit == 0)
                         {
                             buildingBlocks[i].Fill = buildingBlockAnimationFrames[timeCode][1];
@@ -986,7 +986,7 @@ namespace FenbeFen
             }
             // The punch sound plays only when no block broke, or when a later overlapping block
             // failed the break test after an earlier one broke.
-            if (soundSkip)
+            if (playPunchSound)
                 playGeorgePunchSound();
 
         }
@@ -998,15 +998,15 @@ namespace FenbeFen
                 debrisTimer.Start();
                 foreach (Rectangle debris in buildingDebris)
                 {
-                    int delay = (int)debris.GetValue(TagProperty);
-                    if (delay > 0)
+                    int debrisFrame = (int)debris.GetValue(TagProperty);
+                    if (debrisFrame > 0)
                     {
-                        debris.Fill = buildingDebrisAnimationFrames[timeCode][delay];
+                        debris.Fill = buildingDebrisAnimationFrames[timeCode][debrisFrame];
                         // Debris frames stop at index 3, so tags 1, 2 and 3 show frames 1 to 3 and
                         // tag 3 holds.
-                        if (delay < 3) // don't fancy an index out of bounds error, kthxbai
+                        if (debrisFrame < 3) // don't fancy an index out of bounds error, kthxbai
                         {
-                            debris.SetValue(TagProperty, delay + 1);
+                            debris.SetValue(TagProperty, debrisFrame + 1);
                         }
                     }
                 }
@@ -1023,20 +1023,20 @@ namespace FenbeFen
 
                 for (int i = 0; i < totalBlocks; i++)
                 {
-                    int increment = (int)buildingBlockDecals[i].GetValue(TagProperty);
-                    if (buildingBlockDecals[i].Fill != buildingBlockAnimationFrames[timeCode][increment])
+                    int decalFrame = (int)buildingBlockDecals[i].GetValue(TagProperty);
+                    if (buildingBlockDecals[i].Fill != buildingBlockAnimationFrames[timeCode][decalFrame])
                     {
                         // A decal runs frames 2 to 4 every 160 ms. At 5 it is cleared and parked
                         // at 6, which nothing advances further.
-                        if (increment == 5)
+                        if (decalFrame == 5)
                         {
                             buildingBlockDecals[i].Fill = null;
                             buildingBlockDecals[i].SetValue(TagProperty, 6);
                         }
-                        if (increment > 1 && increment <= 4)
+                        if (decalFrame > 1 && decalFrame <= 4)
                         {
-                            buildingBlockDecals[i].Fill = buildingBlockAnimationFrames[timeCode][increment];
-                            buildingBlockDecals[i].SetValue(TagProperty, increment + 1);
+                            buildingBlockDecals[i].Fill = buildingBlockAnimationFrames[timeCode][decalFrame];
+                            buildingBlockDecals[i].SetValue(TagProperty, decalFrame + 1);
 
                         }
                     }
@@ -1672,7 +1672,7 @@ namespace FenbeFen
 
             double itemFontSize = baseFontSize * textMultiplier;
             // Unselected items use 60% of the selected font size.
-            double baseFontSizeY = itemFontSize * 0.6;
+            double unselectedFontSize = itemFontSize * 0.6;
             //push down a bit by some margins then get total height remainder of list;
             //we need to get the perfect odd number of items for the list;
             //First we should make figure out how much room is available total needed for the list with the selected game and 0.6 unselected items;
@@ -1681,7 +1681,7 @@ namespace FenbeFen
             double listVerticalSize = height - gameListRetractProportionX - listHorizontalPadding - selectedGameHeight;
 
 
-            unselectedGameHeight = (baseFontSizeY * gameListFont.LineSpacing) + gameListItemTotalVerticalPadding;
+            unselectedGameHeight = (unselectedFontSize * gameListFont.LineSpacing) + gameListItemTotalVerticalPadding;
 
 
             double totalItemsTemp = listVerticalSize / unselectedGameHeight;
@@ -1719,7 +1719,7 @@ namespace FenbeFen
             selectedGameFontSize = itemFontSize;
             selectedGamePadding = new Thickness(verticalGamelistPadding);
 
-            gameFontSize = baseFontSizeY;
+            gameFontSize = unselectedFontSize;
             gamePadding = new Thickness(verticalGamelistPadding);
         }
         double evenOutNumber(double num)
@@ -1744,17 +1744,17 @@ namespace FenbeFen
             //the bar's height will always stay the same, it's an aspect ratio artifact;
             Canvas.SetTop(BarBorder, Math.Floor(15 * resolutionXMultiplier));
             //even number it our friend;
-            double barWidthRounder = Math.Ceiling(1216 * resolutionXMultiplier);
+            double barBorderWidth = Math.Ceiling(1216 * resolutionXMultiplier);
             // Sizes are ceiled so every bar part lands on whole pixels. The background is the
             // border's outer size minus both border thicknesses.
-            double barHeightRounder = Math.Ceiling(52 * resolutionXMultiplier);
-            BarBorder.Width = barWidthRounder;
-            BarBorder.Height = barHeightRounder;
+            double barBorderHeight = Math.Ceiling(52 * resolutionXMultiplier);
+            BarBorder.Width = barBorderWidth;
+            BarBorder.Height = barBorderHeight;
 
 
-            double barBorderRoundAmount = Math.Ceiling(4 * resolutionXMultiplier);
-            double barHeightRoundAmount = Math.Ceiling(5 * resolutionXMultiplier);
-            BarBorder.BorderThickness = new Thickness(barBorderRoundAmount, barHeightRoundAmount, barBorderRoundAmount, barHeightRoundAmount);
+            double barBorderSideThickness = Math.Ceiling(4 * resolutionXMultiplier);
+            double barBorderTopThickness = Math.Ceiling(5 * resolutionXMultiplier);
+            BarBorder.BorderThickness = new Thickness(barBorderSideThickness, barBorderTopThickness, barBorderSideThickness, barBorderTopThickness);
 
 
             //lifebar height is always the same irl, but should be ceiled here for x values;
@@ -1762,20 +1762,20 @@ namespace FenbeFen
                                                                       //inside of bar namely;
             lowHealthWidth = (182 * resolutionXMultiplier);
 
-            double barbackgroundheight = barHeightRounder - barHeightRoundAmount * 2;
-            BarBorderBackground.Width = barWidthRounder - barBorderRoundAmount * 2;
-            BarBorderBackground.Height = barbackgroundheight;
+            double barBackgroundHeight = barBorderHeight - barBorderTopThickness * 2;
+            BarBorderBackground.Width = barBorderWidth - barBorderSideThickness * 2;
+            BarBorderBackground.Height = barBackgroundHeight;
             OneContainer.Width = lifeBarWidth;
-            OneContainer.Height = barbackgroundheight;
+            OneContainer.Height = barBackgroundHeight;
             One.Width = lifeBarWidth;
-            One.Height = barbackgroundheight;
+            One.Height = barBackgroundHeight;
 
 
 
             TwoContainer.Width = lifeBarWidth;
-            TwoContainer.Height = barbackgroundheight;
+            TwoContainer.Height = barBackgroundHeight;
             Two.Width = lifeBarWidth;
-            Two.Height = barbackgroundheight;
+            Two.Height = barBackgroundHeight;
 
 
             KO.Width = Math.Floor(121 * resolutionXMultiplier);
@@ -1817,9 +1817,9 @@ namespace FenbeFen
             PressStartRectangle.Height = Math.Ceiling(67 * resolutionXMultiplier);
             // The press-start image is centred in the strip above the screen background. That same
             // gap is used from the right edge so both margins match.
-            double peanuts = (screenBackgroundTopPosition - 1 - PressStartRectangle.Height) / 2;
-            Canvas.SetTop(PressStartRectangle, peanuts);
-            Canvas.SetRight(PressStartRectangle, peanuts);//aligned to the same border;
+            double pressStartMargin = (screenBackgroundTopPosition - 1 - PressStartRectangle.Height) / 2;
+            Canvas.SetTop(PressStartRectangle, pressStartMargin);
+            Canvas.SetRight(PressStartRectangle, pressStartMargin);//aligned to the same border;
 
 
             NewChallengerText.Width = Math.Ceiling(586 * resolutionXMultiplier);

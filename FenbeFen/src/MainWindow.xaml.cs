@@ -45,13 +45,13 @@ namespace FenbeFen
         private bool globalInputs = false;
         private double textScaleMultiplier = 1;
         private bool mouseCursorTrapped = false;
-        private double wmpVolume = 0.5;
+        private double videoVolume = 0.5;
         private double minimumVolume = 0;
         private string marqueeDisplayName = string.Empty;
         private string flyerDisplayName = string.Empty;
         private string instructionDisplayName = string.Empty;
-        // Despite the name, held in milliseconds (readConfigFile multiplies by 60000); 0 means off.
-        private double screenSaverTimeInMinutes = 0;
+        // readConfigFile multiplies the minutes of the setting by 60000; 0 means off.
+        private double screenSaverTimeInMilliseconds = 0;
         private int launchInputDelay = 0;
         private bool stretch = false;
         private bool snapshotFlicker = false;
@@ -107,7 +107,7 @@ namespace FenbeFen
         private int selectedGameIndex = 0;
         // -1 so that the first render is never taken for an unchanged index.
         private int lastGameIndex = -1;
-        private bool gameListDirty = false;
+        private bool gameListRendered = false;
         private System.Diagnostics.Stopwatch gameListTimer = new System.Diagnostics.Stopwatch();
         // List repeat delay in ms; it shrinks by timeToChangeScale while a move is held and goes
         // back to defaultTimeToChange when none is.
@@ -363,7 +363,7 @@ namespace FenbeFen
         private Storyboard KnifeStoryboard = new Storyboard();
         private List<ImageBrush> haggarAnimationFrames = new List<ImageBrush>();
         private int haggarFrameToDisplay = 0;
-        private int haggerSpeed = 0;
+        private int haggarTicks = 0;
         private List<Rect> igniteRects = new List<Rect>();
         private int igniteFrameToDisplay = 0;
         private BitmapImage igniteImage;
@@ -638,8 +638,8 @@ namespace FenbeFen
                 // and the raw flags.
                 bool state = getKeyboardInputState(virtualKey, flags);
                 // The screensaver countdown is started only on key release and only when a timeout
-                // of at least one minute is configured.
-                if (!state && screenSaverTimeInMinutes >= 1)
+                // is configured.
+                if (!state && screenSaverTimeInMilliseconds >= 1)
                 {
                     screenSaverTimer.Start();
                 }
@@ -752,10 +752,10 @@ namespace FenbeFen
                 }
                 // The wheel delta is read as signed 16 bits so that downward scrolls come out
                 // negative.
-                Int16 data = (Int16)mouse.buttonsStr.usButtonData;
+                Int16 wheelDelta = (Int16)mouse.buttonsStr.usButtonData;
                 // A report with no wheel delta is treated as movement; only the sign of each axis
                 // is used, and a diagonal move can fire both an X and a Y action.
-                if (data == 0)
+                if (wheelDelta == 0)
                 {
                     String action = null;
                     if (mouse.lLastX < 0 && mouseDevices[deviceHandle].TryGetValue("MOUSE_X_LEFT", out action))
@@ -780,11 +780,11 @@ namespace FenbeFen
                 else
                 {
                     String action = null;
-                    if (data < 0 && mouseDevices[deviceHandle].TryGetValue("MOUSE_WHEEL_DOWN", out action))
+                    if (wheelDelta < 0 && mouseDevices[deviceHandle].TryGetValue("MOUSE_WHEEL_DOWN", out action))
                     {
                         processFrontendAction(action, null);
                     }
-                    if (data > 0 && mouseDevices[deviceHandle].TryGetValue("MOUSE_WHEEL_UP", out action))
+                    if (wheelDelta > 0 && mouseDevices[deviceHandle].TryGetValue("MOUSE_WHEEL_UP", out action))
                     {
                         processFrontendAction(action, null);
                     }
@@ -798,7 +798,7 @@ namespace FenbeFen
         private void processScreenSaverInput()
         {
             // Any raw input restarts the idle countdown when a timeout is configured.
-            if (screenSaverTimeInMinutes >= 1)
+            if (screenSaverTimeInMilliseconds >= 1)
             {
                 screenSaverTimer.Restart();
             }
@@ -969,9 +969,7 @@ namespace FenbeFen
 
         private void calculateScreenSaver()
         {
-            // screenSaverTimeInMinutes already holds milliseconds: readConfigFile multiplies the
-            // setting by 60000.
-            if (screenSaverTimer.ElapsedMilliseconds > screenSaverTimeInMinutes)
+            if (screenSaverTimer.ElapsedMilliseconds > screenSaverTimeInMilliseconds)
             {
                 pauseFrontend();
                 screenSaver = true;
@@ -1751,7 +1749,7 @@ namespace FenbeFen
 
             timeCodeTimer.Tick += new EventHandler(timeCodeTimer_Tick);
             timeCodeTimer.Start();
-            if (screenSaverTimeInMinutes >= 1)
+            if (screenSaverTimeInMilliseconds >= 1)
             {
                 screenSaverTimer.Start();
             }
@@ -2009,7 +2007,7 @@ namespace FenbeFen
                     }
                     manageListSelection();
                     manageChallenger();
-                    if (screenSaverTimeInMinutes >= 1)
+                    if (screenSaverTimeInMilliseconds >= 1)
                     {
                         calculateScreenSaver();
                     }
