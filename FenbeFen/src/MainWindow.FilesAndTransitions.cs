@@ -27,11 +27,8 @@ namespace FenbeFen
                 // same file again keeps the parsed arrays and only resets totalList below.
                 if (gamesListFile != xmlFile)
                 {
-                    // Convert the XML file data into a Queryable Enumerable
-                    var games = from g in XDocument.Load(xmlFile).Root.Elements("game") select g;
-
-                    // Convert that enumerable into an array
-                    var gamesArray = games.ToArray();
+                    // Read the file's games into an array
+                    var gamesArray = XDocument.Load(xmlFile).Root.Elements("game").ToArray();
 
                     // Count that array to find out how many items we have for our lists
                     int gamesArrayLength = gamesArray.Count();
@@ -134,7 +131,7 @@ namespace FenbeFen
                         {
                             // Convert.ToBoolean accepts only "True" or "False", in any case. Any
                             // other text throws and aborts the load.
-                            killChoice[i] = Convert.ToBoolean(gamesArray[i].Attribute("kill").Value) ? true : false;
+                            killChoice[i] = Convert.ToBoolean(gamesArray[i].Attribute("kill").Value);
                         }
                         else
                         {
@@ -216,11 +213,9 @@ namespace FenbeFen
 
             try
             {
-                string x = configNode["listalignment"].InnerText;
-
                 // Matching is case-sensitive, so "center" also ends up Center, through the default
                 // branch.
-                switch (x)
+                switch (configNode["listalignment"].InnerText)
                 {
                     case "Center":
                         gameListAlignment = TextAlignment.Center;
@@ -296,9 +291,8 @@ namespace FenbeFen
             }
 
             try {
-                float minigameVolume = Convert.ToSingle(configNode["minigamevolume"].InnerText);
                 // A malformed or missing volume resets the irrKlang engine to full volume, 1.0.
-                engine.SoundVolume = minigameVolume;
+                engine.SoundVolume = Convert.ToSingle(configNode["minigamevolume"].InnerText);
             }
             catch (Exception mvEx)
             {
@@ -449,17 +443,17 @@ namespace FenbeFen
         {
             // categorySelection decides which URL array is indexed by selectedGameIndex. The video
             // is paused only when the current entry has a URL.
-            if ((categorySelection == false && videoUrls[selectedGameIndex] != null) || (categorySelection && categoryVideoUrls[selectedGameIndex] != null))
+            if ((!categorySelection && videoUrls[selectedGameIndex] != null) || (categorySelection && categoryVideoUrls[selectedGameIndex] != null))
             {
                 // Mute any start/step/stop count on the visibility timers
                 if (videoFadeInStopwatch.IsRunning) { videoFadeInStopwatch.Stop(); }
                 if (videoFadeOutStopwatch.IsRunning) { videoFadeOutStopwatch.Stop(); }
                 // The storyboards are paused only while the opacity is actually animated. Pausing
                 // an idle storyboard has no effect.
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Video, UIElement.OpacityProperty).IsAnimated))
+                if (DependencyPropertyHelper.GetValueSource(Video, UIElement.OpacityProperty).IsAnimated)
                 {
-                    if (videoFading == true) { videoFadeOutStoryboard.Pause(); }
-                    if (videoMaterializing == true) { videoFadeInStoryboard.Pause(); }
+                    if (videoFading) { videoFadeOutStoryboard.Pause(); }
+                    if (videoMaterializing) { videoFadeInStoryboard.Pause(); }
                 }
                 VideoElement.Pause();
             }
@@ -476,42 +470,42 @@ namespace FenbeFen
             // Find Stoyboards or aninmations and stop them
             if (!freeForAll)
             {
-                if ((bool)(DependencyPropertyHelper.GetValueSource(FrontEndContainer, UIElement.OpacityProperty).IsAnimated))
+                if (DependencyPropertyHelper.GetValueSource(FrontEndContainer, UIElement.OpacityProperty).IsAnimated)
                 {
                     RematchEndStoryboard.Pause();
                     RematchStartStoryboard.Pause();
                     ShowFrontEndStoryboard.Pause();
                 }
-                if ((bool)(DependencyPropertyHelper.GetValueSource(VsOverlay, UIElement.OpacityProperty).IsAnimated))
+                if (DependencyPropertyHelper.GetValueSource(VsOverlay, UIElement.OpacityProperty).IsAnimated)
                 {
                     ShowVersusStoryboard.Pause();
                     HideVersusStoryboard.Pause();
                 }
             }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(RampageMonsterRectangle, Canvas.TopProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(RampageMonsterRectangle, Canvas.TopProperty).IsAnimated)
             {
                 GeorgeClimbingStoryBoard.Pause();
                 GeorgeFallingStoryBoard.Pause();
             }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Rtype, Canvas.LeftProperty).IsAnimated)) { RtypeFlyingStoryboard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient1, Canvas.LeftProperty).IsAnimated)) { SkyStoryBoard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient2, Canvas.LeftProperty).IsAnimated)) { Sky2StoryBoard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient3, Canvas.LeftProperty).IsAnimated)) { Sky3StoryBoard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient4, Canvas.LeftProperty).IsAnimated)) { Sky4StoryBoard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(ScreenDoor, UIElement.OpacityProperty).IsAnimated)) { ScreenStoryBoard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(KnifeRectangle, Canvas.TopProperty).IsAnimated)) { KnifeStoryboard.Pause(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(Rtype, Canvas.LeftProperty).IsAnimated) { RtypeFlyingStoryboard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient1, Canvas.LeftProperty).IsAnimated) { SkyStoryBoard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient2, Canvas.LeftProperty).IsAnimated) { Sky2StoryBoard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient3, Canvas.LeftProperty).IsAnimated) { Sky3StoryBoard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient4, Canvas.LeftProperty).IsAnimated) { Sky4StoryBoard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(ScreenDoor, UIElement.OpacityProperty).IsAnimated) { ScreenStoryBoard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(KnifeRectangle, Canvas.TopProperty).IsAnimated) { KnifeStoryboard.Pause(); }
+            if (DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated)
             {
                 shutdownStoryboard.Pause();
                 regularlyScheduledProgrammingStoryboard.Pause();
             }
             // These storyboards were started with this window as the controlling object, so Pause
             // and Resume must pass the same object or they will not act on them.
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood1Storyboard.Pause(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood2.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood2Storyboard.Pause(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood3.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood3Storyboard.Pause(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood4.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood4Storyboard.Pause(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(RampageMonsterFlameRectangle.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) && flamingStoryboard != null) { flamingStoryboard.Pause(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood1Storyboard.Pause(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood2.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood2Storyboard.Pause(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood3.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood3Storyboard.Pause(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood4.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood4Storyboard.Pause(this); }
+            if (DependencyPropertyHelper.GetValueSource(RampageMonsterFlameRectangle.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated && flamingStoryboard != null) { flamingStoryboard.Pause(this); }
             if (screenShaking) { screenShakeTimer.Stop(); }
 
             // Stop all clouds
@@ -519,24 +513,24 @@ namespace FenbeFen
             if (timeCode == 0)
             {
                 // Morning
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud1Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud1StoryBoard.Pause(); }
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud2Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud2StoryBoard.Pause(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud1Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud1StoryBoard.Pause(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud2Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud2StoryBoard.Pause(); }
             }
             else if (timeCode == 1)
             {
                 // Sunset
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud3Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud3StoryBoard.Pause(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud3Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud3StoryBoard.Pause(); }
             }
             else
             {
                 // Night
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud4Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud4StoryBoard.Pause(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud4Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud4StoryBoard.Pause(); }
             }
             foreach (var laser in laserStoryboards) { laser.Value.Pause(); }
 
             for (int k = 0; k < buildingBlocks.Count(); k++)
             {
-                if ((bool)(DependencyPropertyHelper.GetValueSource(buildingDebris[k], Canvas.TopProperty).IsAnimated)) { debrisStoryboards[k].Pause(); }
+                if (DependencyPropertyHelper.GetValueSource(buildingDebris[k], Canvas.TopProperty).IsAnimated) { debrisStoryboards[k].Pause(); }
             }
 
             // Round music is paused only during a round. Outside a round the menu silences sounds
@@ -588,12 +582,12 @@ namespace FenbeFen
                             break;
                     }
 
-                    if ((bool)(DependencyPropertyHelper.GetValueSource(Video, UIElement.OpacityProperty).IsAnimated))
+                    if (DependencyPropertyHelper.GetValueSource(Video, UIElement.OpacityProperty).IsAnimated)
                     {
                         if (videoMaterializing && videoFadeInStoryboard.GetIsPaused()) { videoFadeInStoryboard.Resume(); }
                         if (videoFading && videoFadeOutStoryboard.GetIsPaused()) { videoFadeOutStoryboard.Resume(); }
                     }
-                    if ((categorySelection == false && videoUrls != null) || (categorySelection == true && categoryVideoUrls != null))
+                    if ((!categorySelection && videoUrls != null) || (categorySelection && categoryVideoUrls != null))
                     {
                         // && binds tighter than || and stops at a false mode test, so each array is
                         // indexed only when its selection mode is active.
@@ -616,19 +610,19 @@ namespace FenbeFen
             pausedBySystem = false;
 
             // Resume storyboards or video / animations
-            if ((bool)(DependencyPropertyHelper.GetValueSource(FrontEndContainer, UIElement.OpacityProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(FrontEndContainer, UIElement.OpacityProperty).IsAnimated)
             {
                 RematchEndStoryboard.Resume();
                 RematchStartStoryboard.Resume();
                 ShowFrontEndStoryboard.Resume();
             }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(VsOverlay, UIElement.OpacityProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(VsOverlay, UIElement.OpacityProperty).IsAnimated)
             {
                 ShowVersusStoryboard.Resume();
                 HideVersusStoryboard.Resume();
             }
 
-            if ((bool)(DependencyPropertyHelper.GetValueSource(RampageMonsterRectangle, Canvas.TopProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(RampageMonsterRectangle, Canvas.TopProperty).IsAnimated)
             {
                 GeorgeClimbingStoryBoard.Resume();
                 GeorgeFallingStoryBoard.Resume();
@@ -637,22 +631,22 @@ namespace FenbeFen
             // A destroyed Rtype stays frozen, because resuming would animate it again.
             if (!rtypeDestroyed)
             {
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Rtype, Canvas.LeftProperty).IsAnimated)) { RtypeFlyingStoryboard.Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(Rtype, Canvas.LeftProperty).IsAnimated) { RtypeFlyingStoryboard.Resume(); }
             }
 
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient1, Canvas.LeftProperty).IsAnimated)) { SkyStoryBoard.Resume(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient2, Canvas.LeftProperty).IsAnimated)) { Sky2StoryBoard.Resume(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient3, Canvas.LeftProperty).IsAnimated)) { Sky3StoryBoard.Resume(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(SkyGradient4, Canvas.LeftProperty).IsAnimated)) { Sky4StoryBoard.Resume(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(ScreenDoor, UIElement.OpacityProperty).IsAnimated)) { ScreenStoryBoard.Resume(); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(KnifeRectangle, Canvas.TopProperty).IsAnimated)) { KnifeStoryboard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient1, Canvas.LeftProperty).IsAnimated) { SkyStoryBoard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient2, Canvas.LeftProperty).IsAnimated) { Sky2StoryBoard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient3, Canvas.LeftProperty).IsAnimated) { Sky3StoryBoard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(SkyGradient4, Canvas.LeftProperty).IsAnimated) { Sky4StoryBoard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(ScreenDoor, UIElement.OpacityProperty).IsAnimated) { ScreenStoryBoard.Resume(); }
+            if (DependencyPropertyHelper.GetValueSource(KnifeRectangle, Canvas.TopProperty).IsAnimated) { KnifeStoryboard.Resume(); }
 
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood1Storyboard.Resume(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood2.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood2Storyboard.Resume(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood3.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood3Storyboard.Resume(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(Blood4.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated)) { blood4Storyboard.Resume(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(RampageMonsterFlameRectangle.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) && flamingStoryboard != null) { flamingStoryboard.Resume(this); }
-            if ((bool)(DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated))
+            if (DependencyPropertyHelper.GetValueSource(Blood.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood1Storyboard.Resume(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood2.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood2Storyboard.Resume(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood3.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood3Storyboard.Resume(this); }
+            if (DependencyPropertyHelper.GetValueSource(Blood4.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated) { blood4Storyboard.Resume(this); }
+            if (DependencyPropertyHelper.GetValueSource(RampageMonsterFlameRectangle.RenderTransform, MatrixTransform.MatrixProperty).IsAnimated && flamingStoryboard != null) { flamingStoryboard.Resume(this); }
+            if (DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated)
             {
                 // The shutdown storyboard stays paused while a challenger intro runs.
                 if (!challengerIntroRunning) { shutdownStoryboard.Resume(); }
@@ -664,23 +658,23 @@ namespace FenbeFen
             if (timeCode == 0)
             {
                 // Morning
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud1Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud1StoryBoard.Resume(); }
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud2Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud2StoryBoard.Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud1Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud1StoryBoard.Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud2Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud2StoryBoard.Resume(); }
             }
             else if (timeCode == 1)
             {
                 // Sunset
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud3Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud3StoryBoard.Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud3Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud3StoryBoard.Resume(); }
             }
             else
             {
                 // Night
-                if ((bool)(DependencyPropertyHelper.GetValueSource(Cloud4Rectangle, Canvas.LeftProperty).IsAnimated)) { Cloud4StoryBoard.Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(Cloud4Rectangle, Canvas.LeftProperty).IsAnimated) { Cloud4StoryBoard.Resume(); }
             }
 
             for (int k = 0; k < buildingBlocks.Count(); k++)
             {
-                if ((bool)(DependencyPropertyHelper.GetValueSource(buildingDebris[k], Canvas.TopProperty).IsAnimated)) { debrisStoryboards[k].Resume(); }
+                if (DependencyPropertyHelper.GetValueSource(buildingDebris[k], Canvas.TopProperty).IsAnimated) { debrisStoryboards[k].Resume(); }
             }
 
             foreach (var laser in laserStoryboards) { laser.Value.Resume(); }
@@ -809,7 +803,7 @@ namespace FenbeFen
             {
                 // This only removes children, so modifying the dictionary during enumeration is
                 // not a concern here.
-                FrontEndContainer.Children.Remove(laserBeams[laserBeam.Key]);
+                FrontEndContainer.Children.Remove(laserBeam.Value);
             }
             laserStoryboards.Clear();
             laserBeams.Clear();

@@ -380,8 +380,7 @@ namespace FenbeFen
             // There is one frame list per lighting variant: 0 day, 1 sunset, 2 night. All three
             // take frames from the same rectangles, so the three sheets must share a layout.
             for ( int i = 0; i < 3; i++ ) {
-                List<ImageBrush> frames = new List<ImageBrush>( 6 );
-                fightersAnimationFrames.Add( frames );
+                fightersAnimationFrames.Add( new List<ImageBrush>( fighterRects.Length ) );
             }
             
             BitmapImage dayFighters = BigBlue.ImageLoading.loadImage( "fighters.png", integerMultiplier );
@@ -583,14 +582,13 @@ namespace FenbeFen
 
             // portraitModeIndex picks the asset set by file name, so each image must exist for
             // every index in use.
-            igniteImage = (BigBlue.ImageLoading.loadImage("ignite" + portraitModeIndex + ".png",integerMultiplier));
+            igniteImage = BigBlue.ImageLoading.loadImage("ignite" + portraitModeIndex + ".png",integerMultiplier);
             IgniteImage.ImageSource = igniteImage;
 
-            knifeImage = (BigBlue.ImageLoading.loadImage("knife" + portraitModeIndex + ".png",integerMultiplier));
+            knifeImage = BigBlue.ImageLoading.loadImage("knife" + portraitModeIndex + ".png",integerMultiplier);
             KnifeImage.ImageSource = knifeImage;
 
-            BitmapImage haggarForeground = (BigBlue.ImageLoading.loadImage( "haggarforeground" + portraitModeIndex + ".png" ,integerMultiplier ));
-            HaggarForegroundImage.ImageSource = haggarForeground;
+            HaggarForegroundImage.ImageSource = BigBlue.ImageLoading.loadImage( "haggarforeground" + portraitModeIndex + ".png" ,integerMultiplier );
 
             // Rectangle Positions
 

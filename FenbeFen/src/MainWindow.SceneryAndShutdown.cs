@@ -254,8 +254,7 @@ namespace FenbeFen
             // rtypeAnimationFrames was empty before this call.
             for (int i = 0; i < 3; i++)
             {
-                List<ImageBrush> brushesPerSong = new List<ImageBrush>(11);
-                rtypeAnimationFrames.Add(brushesPerSong);
+                rtypeAnimationFrames.Add(new List<ImageBrush>(11));
             }
             Rect[] rectsFlying = { new Rect(0.0, 0.0, 154.0, 118.0),
             new Rect(158.0 * 1, 0.0, 154.0, 118.0),
@@ -373,8 +372,7 @@ namespace FenbeFen
         private int calculateCurrentTime()
         {
             int newTimeCode = -1;
-            DateTime dt = DateTime.Now;
-            int dtHour = dt.Hour;
+            int dtHour = DateTime.Now.Hour;
             if (dtHour >= 17 && dtHour < 19)
             {
                 newTimeCode = 1;
@@ -627,8 +625,7 @@ namespace FenbeFen
 
         private SolidColorBrush CreateBackgroundLayer(Rectangle skyBackgroundLayer)
         {
-            SolidColorBrush skyBackgroundColor = new SolidColorBrush();
-            return skyBackgroundColor;
+            return new SolidColorBrush();
         }
 
         /// <summary>

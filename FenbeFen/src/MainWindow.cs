@@ -947,8 +947,7 @@ namespace FenbeFen
 
 
                 double blockTop = Canvas.GetTop(building);
-                double blockHeight = building.Height;
-                double blockBottom = blockTop + blockHeight;
+                double blockBottom = blockTop + building.Height;
                 Rect block = new Rect(Canvas.GetLeft(building), Canvas.GetTop(building), building.Width, building.Height);
                 if (fistBox.IntersectsWith(block))
                 {
@@ -961,8 +960,7 @@ namespace FenbeFen
                         debris.Visibility = Visibility.Visible;
                         // A new Random is built per hit; two built close together may share a seed
                         // and give the same frame.
-                        var rand = new Random();
-                        int randomAnimPosition = rand.Next(5, 15);
+                        int randomAnimPosition = new Random().Next(5, 15);
                         buildingBlockDecals[i].SetValue(TagProperty, 2);
                         building.SetValue(TagProperty, randomAnimPosition);
                         buildingBlocks[i].Fill = buildingBlockAnimationFrames[timeCode][randomAnimPosition];
@@ -1019,7 +1017,7 @@ namespace FenbeFen
             {
                 buildingTimer.Reset();
                 buildingTimer.Start();
-                int totalBlocks = buildingBlocks.Count<Rectangle>();
+                int totalBlocks = buildingBlocks.Count;
 
                 for (int i = 0; i < totalBlocks; i++)
                 {
@@ -1684,9 +1682,7 @@ namespace FenbeFen
             unselectedGameHeight = (unselectedFontSize * gameListFont.LineSpacing) + gameListItemTotalVerticalPadding;
 
 
-            double totalItemsTemp = listVerticalSize / unselectedGameHeight;
-
-            numberOfListItems = Convert.ToInt32(Math.Ceiling(totalItemsTemp));
+            numberOfListItems = Convert.ToInt32(Math.Ceiling(listVerticalSize / unselectedGameHeight));
             // The count is made odd so the selected item can sit in the middle with the same
             // number of items above and below. For example, 12 becomes 11, giving a halfway index
             // of 5.
@@ -1713,9 +1709,8 @@ namespace FenbeFen
             defaultItemsToPage = menuHalfWayPoint +1;
 
             double listHorizontalSize = width - totalBuildingsWidth *resolutionXMultiplier - listHorizontalPadding;
-            double listVerticalSizeTotal = listVerticalSize;
             GameList.Width = listHorizontalSize;
-            GameList.Height = listVerticalSizeTotal;
+            GameList.Height = listVerticalSize;
             selectedGameFontSize = itemFontSize;
             selectedGamePadding = new Thickness(verticalGamelistPadding);
 

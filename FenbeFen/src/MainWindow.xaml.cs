@@ -449,12 +449,7 @@ namespace FenbeFen
                     // fine.
                     if (this.xInputDevices[index].TryGetValue("LEFT_SHOULDER_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if (buttons.LeftShoulder == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.LeftShoulder == ButtonState.Pressed);
                     }
                 }
                 if(buttons.RightShoulder == ButtonState.Pressed || buttons.RightShoulder == ButtonState.Released)
@@ -462,12 +457,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("RIGHT_SHOULDER_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.RightShoulder == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.RightShoulder == ButtonState.Pressed);
                     }
                 }
                 if(buttons.Guide == ButtonState.Pressed || buttons.Guide == ButtonState.Released)
@@ -475,12 +465,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("GUIDE_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.Guide == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.Guide == ButtonState.Pressed);
                     }
                 }
                 if(buttons.Start == ButtonState.Pressed || buttons.Start == ButtonState.Released)
@@ -488,12 +473,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("START_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.Start == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.Start == ButtonState.Pressed);
                     }
                 }
                 if(buttons.Back == ButtonState.Pressed || buttons.Back == ButtonState.Released)
@@ -501,12 +481,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("BACK_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.Back == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.Back == ButtonState.Pressed);
                     }
                 }
                 if(buttons.A == ButtonState.Pressed || buttons.A == ButtonState.Released)
@@ -514,12 +489,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("A_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.A == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.A == ButtonState.Pressed);
                     }
                 }
                 if(buttons.B == ButtonState.Pressed || buttons.B == ButtonState.Released)
@@ -527,12 +497,7 @@ namespace FenbeFen
                     string action = null;
                     if (this.xInputDevices[index].TryGetValue("B_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.B == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.B == ButtonState.Pressed);
                     }
                 }
                 if(buttons.X == ButtonState.Pressed || buttons.X == ButtonState.Released)
@@ -540,12 +505,7 @@ namespace FenbeFen
                     string action = null;
                     if (this.xInputDevices[index].TryGetValue("X_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.X == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.X == ButtonState.Pressed);
                     }
                 }
                 if(buttons.Y == ButtonState.Pressed || buttons.Y == ButtonState.Released)
@@ -553,12 +513,7 @@ namespace FenbeFen
                     string action = null;
                     if (this.xInputDevices[index].TryGetValue("Y_BUTTON", out action))
                     {
-                        bool state2 = false;
-                        if(buttons.Y == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, buttons.Y == ButtonState.Pressed);
                     }
                 }
                 // D-pad directions use the same mapping scheme with the DPAD_ names as keys.
@@ -567,12 +522,7 @@ namespace FenbeFen
                     string action = null;
                     if (this.xInputDevices[index].TryGetValue("DPAD_UP", out action))
                     {
-                        bool state2 = false;
-                        if(dpad.Up == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, dpad.Up == ButtonState.Pressed);
                     }
                 }
                 if(dpad.Down == ButtonState.Pressed || dpad.Down == ButtonState.Released)
@@ -580,12 +530,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("DPAD_DOWN", out action))
                     {
-                        bool state2 = false;
-                        if(dpad.Down == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, dpad.Down == ButtonState.Pressed);
                     }
                 }
                 if(dpad.Left == ButtonState.Pressed || dpad.Left == ButtonState.Released)
@@ -593,12 +538,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("DPAD_LEFT", out action))
                     {
-                        bool state2 = false;
-                        if(dpad.Left == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, dpad.Left == ButtonState.Pressed);
                     }
                 }
                 if(dpad.Right == ButtonState.Pressed || dpad.Right == ButtonState.Released)
@@ -606,12 +546,7 @@ namespace FenbeFen
                     string action = null;
                     if(this.xInputDevices[index].TryGetValue("DPAD_RIGHT", out action))
                     {
-                        bool state2 = false;
-                        if(dpad.Right == ButtonState.Pressed)
-                        {
-                            state2 = true;
-                        }
-                        this.processFrontendAction(action, state2);
+                        this.processFrontendAction(action, dpad.Right == ButtonState.Pressed);
                     }
                 }
             }
@@ -633,10 +568,9 @@ namespace FenbeFen
             {
                 RAWKEYBOARD keyboard = raw.Data.Keyboard;
                 ushort virtualKey = keyboard.VKey;
-                ushort flags = keyboard.Flags;
                 // state is true for key down and false for key up, as derived from the virtual key
                 // and the raw flags.
-                bool state = getKeyboardInputState(virtualKey, flags);
+                bool state = getKeyboardInputState(virtualKey, keyboard.Flags);
                 // The screensaver countdown is started only on key release and only when a timeout
                 // is configured.
                 if (!state && screenSaverTimeInMilliseconds >= 1)
@@ -947,10 +881,9 @@ namespace FenbeFen
             //Since there is no window message specific for raw keyboard
             //input, we need to check through all the window messages
             //In out case we are only interested raw inputs.
-            int param = message.Msg;
             // Every window message comes through here, and only WM_INPUT goes on to raw-input
             // parsing.
-            if (param == WM_INPUT)
+            if (message.Msg == WM_INPUT)
             {
                 ProcessInputCommand(message);
             }
@@ -1412,12 +1345,11 @@ namespace FenbeFen
 
         private void styleGameListTextBlocks()
         {
-            UIElementCollection children = GameList.Children;
             for (int i = 0; i < numberOfListItems; i++)
             {
                 // Assumes GameList holds exactly numberOfListItems TextBlocks, as added by
                 // addGameListTextBlocks, before anything else.
-                TextBlock gameTitle = (TextBlock)children[i];
+                TextBlock gameTitle = (TextBlock)GameList.Children[i];
                 if (i == menuHalfWayPoint)
                 {
                     // timeCode chooses the colour scheme: 2 leaves backgrounds unset, and 0 gives
@@ -1977,7 +1909,7 @@ namespace FenbeFen
                 // so that nothing of it covers them. Outside free-for-all, a falling or burning
                 // george also holds it.
                 bool held = challengerIntroRunning || showWinnerText || decidingWinner || waitingForDeathAnimations || celebratingVictory || ((!freeForAll && (georgeState == rampageState.falling || georgeState == rampageState.burning)));
-                if (!held && !(bool)DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated)
+                if (!held && !DependencyPropertyHelper.GetValueSource(StaticRectangle, UIElement.VisibilityProperty).IsAnimated)
                 {
                     rtypeDropWarp();
                     shutdownStoryboard.Begin();
