@@ -45,8 +45,8 @@ namespace BigBlueShellLauncher
             ProcessStartInfo info = new ProcessStartInfo();
             info.WorkingDirectory = path;
             info.CreateNoWindow = true;
-            // The bare file name is resolved against WorkingDirectory, so BigBlue.exe must sit
-            // beside the launcher.
+            // The bare file name is looked up in the launcher's own folder, so BigBlue.exe must
+            // sit beside the launcher.
             info.FileName = exe;
 
             Process p = new Process();
