@@ -828,25 +828,21 @@ namespace FenbeFen
                     {
                         // The HID report itself is not parsed; every mapped XInput pad is polled
                         // instead, so one pad's message also re-sends the state of all the others.
-                        PlayerIndex index0 = PlayerIndex.One;
-                        if (xInputDevices.ContainsKey(index0))
+                        if (xInputDevices.ContainsKey(PlayerIndex.One))
                         {
-                            processXInputs(index0);
+                            processXInputs(PlayerIndex.One);
                         }
-                        PlayerIndex index1 = PlayerIndex.Two;
-                        if (xInputDevices.ContainsKey(index1))
+                        if (xInputDevices.ContainsKey(PlayerIndex.Two))
                         {
-                            processXInputs(index1);
+                            processXInputs(PlayerIndex.Two);
                         }
-                        PlayerIndex index2 = PlayerIndex.Three;
-                        if (xInputDevices.ContainsKey(index2))
+                        if (xInputDevices.ContainsKey(PlayerIndex.Three))
                         {
-                            processXInputs(index2);
+                            processXInputs(PlayerIndex.Three);
                         }
-                        PlayerIndex index3 = PlayerIndex.Four;
-                        if (xInputDevices.ContainsKey(index3))
+                        if (xInputDevices.ContainsKey(PlayerIndex.Four))
                         {
-                            processXInputs(index3);
+                            processXInputs(PlayerIndex.Four);
                         }
                     }
                     // Runs for every raw input of any type, including mouse movement, so any input
